@@ -1,0 +1,46 @@
+using UnityEngine;
+using Firebase.Database;
+
+public class CheckingEmptyNode : MonoBehaviour
+{
+    private bool localBool;
+
+    /// <summary>
+    /// The result lands in localBool later, on the task's continuation. It is true when the read
+    /// fails or the node has no children, and false otherwise. The continuation may run off Unity's
+    /// main thread.
+    /// </summary>
+    public void CheckingNode(string path)
+    {
+
+        FireBaseHandler.LinkToDatabase();
+        DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
+        FirebaseDatabase.DefaultInstance
+                .GetReference(path)
+                .GetValueAsync().ContinueWith(task =>
+                {
+                    if (task.IsFaulted)
+                    {
+                        Debug.Log("Error: " + task.Exception);
+
+                        localBool =  true;
+                    }
+                    else if (task.IsCompleted)
+                    {
+                        DataSnapshot snapshot = task.Result;
+                        if (snapshot != null && snapshot.ChildrenCount > 0)
+                        {
+                            localBool = false;
+                            Debug.Log("getting all vouchers" + localBool);
+                        }
+                        else
+                        {
+                            localBool = true;
+                            Debug.Log("no voucher found" + localBool);
+                        }
+                        Debug.Log("no voucher found end" + localBool);
+
+                    }
+                });
+    }
+}

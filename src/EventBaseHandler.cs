@@ -1,0 +1,108 @@
+using System;
+using Firebase.Database;
+using UnityEngine;
+
+/// <summary>
+/// Holds one event's details; the static list in EventManager is rebuilt from the "events" node.
+/// </summary>
+public class EventBaseHandler {
+    private const string BraviviaTag = "Bravivia: EventHandler: \t";
+    public static DataSnapshot userBackupSnapshot;
+    public string eventDetails;
+    public string eventHeading = string.Empty;
+    public string shortDetail;
+    public string eventsId;
+    public string name = string.Empty;
+    public string country;
+    public string startDate;
+    public string endDate = string.Empty;
+    public string isHUNT;
+    public string isOTP;
+    public string isTeam;
+    public string isPromo;
+    public string promocode;
+    public string eventImage;
+    public static Sprite temp2;
+    public DataSnapshot staticClues;
+    public DataSnapshot subevents;
+    public DataSnapshot geoTag;
+    public EventBaseHandler() {
+    }
+    /// <summary>
+    /// The event name is passed as both name and eventHeading, so the two always match.
+    /// </summary>
+    public EventBaseHandler(string name, string eventsId, string eventHeading, string shortDetail, string eventDetails, string eventImage, string isHUNT, string isOTP, string isTeam, string endDate, string promocode, DataSnapshot geoTag,
+        DataSnapshot staticClues, string startDate, DataSnapshot subevents, string country, string isPromo = "false") {
+        this.name = name;
+        this.eventsId = eventsId;
+        this.eventHeading = eventHeading;
+        this.eventDetails = eventDetails;
+        this.shortDetail = shortDetail;
+        this.eventImage = eventImage;
+        this.isHUNT = isHUNT;
+        this.isOTP = isOTP;
+        this.isTeam = isTeam;
+        this.endDate = endDate;
+        this.promocode = promocode;
+        this.geoTag = geoTag;
+        this.staticClues = staticClues;
+        this.startDate = startDate;
+        this.subevents = subevents;
+        this.country = country;
+        this.isPromo = isPromo;
+    }
+
+    public void GetEvents() {
+        UnityEngine.Debug.Log("inside getting event");
+        FireBaseHandler.LinkToDatabase();
+        DownloadImage downloadImage = new DownloadImage();
+
+        FirebaseDatabase.DefaultInstance.GetReference("events").GetValueAsync().ContinueWith(task => {
+            if (task.IsFaulted) {
+                UnityEngine.Debug.Log(BraviviaTag + "Error: " + task.Exception);
+            }
+            else if (task.IsCompleted) {
+                DataSnapshot snapshot = task.Result;
+                // An empty or missing events node leaves the old list and the download flags
+                // unchanged.
+                if (snapshot != null && snapshot.ChildrenCount > 0) {
+                    DataSnapshot eventSnapshot = snapshot;
+                    // Cleared only once data is present, so a failed read keeps the previous list.
+                    EventManager.eventList.Clear();
+                    foreach (DataSnapshot storeName in eventSnapshot.Children) {
+                        // An event missing any of the text fields throws and is left out; the rest
+                        // still load.
+                        try {
+                            EventManager.eventList.Add(new EventBaseHandler(storeName.Child("name").Value.ToString(), storeName.Key.ToString(), storeName.Child("name").Value.ToString(), storeName.Child("shortDescription").Value.ToString(),
+                            storeName.Child("longDescription").Value.ToString(), storeName.Child("image").Value.ToString(), storeName.Child("isHUNT").Value.ToString(), storeName.Child("isOTP").Value.ToString(),
+                            storeName.Child("isTeam").Value.ToString(), storeName.Child("endDate").Value.ToString(), storeName.Child("promocode").Value.ToString(), storeName.Child("geoTag"), storeName.Child("staticClues"),
+                            storeName.Child("startdate").Value.ToString(), storeName.Child("subevents"), storeName.Child("country").Value.ToString(), storeName.Child("isPromo").Value.ToString()));
+                        }
+                        catch (Exception e) {
+                            UnityEngine.Debug.Log("caught exception: in events" + e.Message);
+                        }
+                    }
+                    // Both flags are raised even if every event was skipped, so waiting code
+                    // doesn't hang.
+                    EventManager._isEventsDownloaded = true;
+                    EventManager.eventDownload = true;
+                }
+            }
+        });
+    }
+
+    /// <summary>
+    /// Adds one event as it arrives, with the same skip-on-missing-field rule as GetEvents.
+    /// </summary>
+    private void HandledChildAdded(object sender2, ChildChangedEventArgs e2) {
+        try {
+            EventManager.eventList.Add(new EventBaseHandler(e2.Snapshot.Child("name").Value.ToString(), e2.Snapshot.Key.ToString(), e2.Snapshot.Child("name").Value.ToString(), e2.Snapshot.Child("shortDescription").Value.ToString(), e2.Snapshot.Child("longDescription").Value.ToString(),
+                    e2.Snapshot.Child("image").Value.ToString(), e2.Snapshot.Child("isHUNT").Value.ToString(), e2.Snapshot.Child("isOTP").Value.ToString(), e2.Snapshot.Child("isTeam").Value.ToString(), e2.Snapshot.Child("endDate").Value.ToString(), e2.Snapshot.Child("promocode").Value.ToString(),
+                    e2.Snapshot.Child("geoTag"), e2.Snapshot.Child("staticClues"), e2.Snapshot.Child("startdate").Value.ToString(), e2.Snapshot.Child("subevents"),
+                    e2.Snapshot.Child("country").Value.ToString(), e2.Snapshot.Child("isPromo").Value.ToString()));
+        }
+        catch (Exception e) {
+            UnityEngine.Debug.Log("Exception occureed while getting event child: " + e.Message);
+        }
+    }
+}

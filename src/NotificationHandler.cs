@@ -1,0 +1,98 @@
+using System;
+using UnityEngine;
+using Firebase.Auth;
+using UnityEngine.SceneManagement;
+
+public class NotificationHandler : MonoBehaviour
+{
+
+    public static string player_token = string.Empty;
+    private const string BraviviaTag = "Bravivia: NotificationHandler: \t";
+
+    private static OneSignal.NotificationOpened hs;
+    private static OneSignal.NotificationReceived ht;
+    void Start()
+    {
+        // While the app is in focus, incoming notifications appear as system notifications.
+        OneSignal.StartInit("YOUR_ONESIGNAL_APP_ID")
+        .HandleNotificationOpened(HandleNotificationOpened)
+        .HandleNotificationReceived(HandleNotificationReceived)
+        .InFocusDisplaying(OneSignal.OSInFocusDisplayOption.Notification)
+        .EndInit();
+
+        // The id handler is registered both as a delegate and through IdsAvailable. Each call
+        // overwrites the stored id.
+        OneSignal.idsAvailableDelegate += this.HandleIdsAvailableCallback;
+
+        OneSignal.IdsAvailable(HandleIdsAvailableCallback);
+        OneSignal.EnableSound(true);
+        OneSignal.EnableVibrate(true);
+
+        Debug.Log("Bravivia: NotificationHandler: \tOneSignal Initialized");
+    }
+
+    private void HandleIdsAvailableCallback(string playerID, string pushToken)
+    {
+        Debug.Log("Bravivia: NotificationHandler: \tOneSignal Player id: " + playerID);
+        player_token = playerID;
+        // The player id is saved under "fcmToken" straight away so it survives a restart.
+        PlayerPrefs.SetString("fcmToken", playerID);
+        PlayerPrefs.Save();
+    }
+
+    private static void HandleNotificationOpened(OSNotificationOpenedResult result)
+    {
+        Debug.Log("Bravivia: NotificationHandler: \tNotification Opened: "+result.ToString());
+        // Only when the app was not in focus, the app is brought to the front through its launch
+        // intent. If looking up the intent throws, the store page opens instead.
+        if (!result.notification.isAppInFocus)
+        {
+            bool a = false;
+
+            string package_name = "pk.bravivia.madhunt";
+            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+            AndroidJavaObject launchIntent = null;
+            try
+            {
+            launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", package_name);
+            }
+            catch (Exception e)
+            {
+                a = true;
+                Debug.Log("Bravivia: NotificationHandler: \tERROR: "+e.Message);
+            }
+
+            if (a)
+            {
+                Application.OpenURL("https://play.google.com/store/apps/details?id=pk.bravivia.madhunt&hl=en");
+            }
+            else
+            {
+                ca.Call("startActivity", launchIntent);
+            }
+
+            // Each Java object wrapper holds a JNI reference until it is disposed.
+            up.Dispose();
+            ca.Dispose();
+            packageManager.Dispose();
+            if (launchIntent != null)
+                launchIntent.Dispose();
+
+        }
+    }
+
+    private static void HandleNotificationReceived(OSNotification notification)
+    {
+        OSNotificationPayload payload = notification.payload;
+        string message = payload.body;
+        print("HandleNotificationReceived: " + message);
+        print("displayType: " + notification.displayType);
+    }
+
+    void OnApplicationPause(bool pauseStatus)
+    {
+    }
+
+}

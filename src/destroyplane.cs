@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class destroyplane : MonoBehaviour
+{
+    public GameObject explosion;
+
+    /// <summary>
+    /// Found by path at start, so Canvas/Score_count must exist and its text must parse as an
+    /// integer.
+    /// </summary>
+    public static Text score_txt;
+    // Start is called before the first frame update
+
+    private void Start()
+    {
+        score_txt = GameObject.Find("Canvas/Score_count").GetComponent<Text>();
+    }
+
+    // Update is called once per frame
+    private void Update()
+    {
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        // Only Bullet-tagged colliders score. Each hit adds 10 points and lowers the live target
+        // count by one. Destruction waits 0.4 s after the sound starts.
+        if (other.gameObject.tag == "Bullet")
+        {
+            GetComponent<AudioSource>().Play();
+
+            Destroy(gameObject, 0.4f);
+            var exp = Instantiate(explosion, transform.position, transform.rotation);
+            Destroy(exp, 1);
+            ARManager.arScores = int.Parse(score_txt.text) + 10;
+            score_txt.text = (int.Parse(score_txt.text) + 10).ToString();
+
+            spawnplanes.plane_count -= 1;
+        }
+    }
+}
