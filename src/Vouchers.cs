@@ -12,6 +12,8 @@ class Vouchers : BackPack
 	public string descripton;
 	public string code;
 	public string status = string.Empty;
+	// PlayerPrefs value meaning the list of all vouchers has been downloaded.
+	public const int Download = 1;
 
 	public Vouchers(string status, string Name, string image, string code, string description1)
 	{
