@@ -161,7 +161,7 @@ public static class Host
         foreach (GameObject go in Active())
         {
             Text label = go.GetComponent<Text>();
-            if (label != null && label.enabled && label.text.Length > 0)
+            if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
             {
                 text.Append(Path(go) + ": " + label.text.Replace("\n", " / ") + "\n");
             }

@@ -194,7 +194,7 @@ public class ActivityBoxUI : MonoBehaviour
     }
     /// <summary>
     /// Polls every 0.5 s while the counter is "0". "1" means a voucher was won and is claimed; "-1"
-    /// means none was won. In every case the backpack voucherflag is reset to 0 afterwards.
+    /// means none was won. In every case the backpack voucherflag and the counter go back to 0 afterwards.
     /// </summary>
     IEnumerator CheckingVoucher()
     {
@@ -226,6 +226,7 @@ public class ActivityBoxUI : MonoBehaviour
 
         DatabaseReference mDatabaseRef = FirebaseDatabase.DefaultInstance.RootReference;
         mDatabaseRef.Child("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/voucherflag").SetValueAsync(0);
+        VoucherManager.usedVoucherCounter = "0";
         Debug.Log("finishing voucher settings");
     }
     /// <summary>
