@@ -59,7 +59,7 @@ public static class Host
         switch (words[0])
         {
             case "click":
-                Click(Find(words[1]));
+                Click(Find(words.Length > 2 ? words[1] + " " + words[2] : words[1]));
                 break;
             case "type":
                 Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty);
@@ -86,7 +86,7 @@ public static class Host
 
     /// <summary>
     /// A tap: a Button runs its onClick, anything else gets OnMouseUp as the engine's raycast would
-    /// give it. A tap elsewhere takes the focus off an input field.
+    /// give it.
     /// </summary>
     public static void Click(GameObject target)
     {
@@ -94,9 +94,14 @@ public static class Host
         {
             return;
         }
-        EventSystem.current.SetSelectedGameObject(null);
+        // A tap selects what it hits, so a tap elsewhere takes the focus off an input field.
+        EventSystem.current.SetSelectedGameObject(target);
         Engine.MouseUp();
         Button button = target.GetComponent<Button>();
+        for (Transform up = target.transform.parent; button == null && up != null; up = up.parent)
+        {
+            button = up.GetComponent<Button>();
+        }
         if (button != null)
         {
             Engine.Run(() => button.onClick.Invoke());
@@ -105,7 +110,15 @@ public static class Host
         {
             Engine.Run(() => Engine.Send(target, "OnMouseUp"));
         }
+        // A tap on a solid object (a Collider, no Button) aims there: a bullet the tap fires this
+        // frame hits it, as the physics would.
+        List<GameObject> before = Active().Where(x => x.tag == "Bullet").ToList();
         Engine.Frame();
+        GameObject bullet = Active().FirstOrDefault(x => x.tag == "Bullet" && !before.Contains(x));
+        if (button == null && bullet != null && target.GetComponent<Collider>() != null)
+        {
+            Engine.Send(target, "OnTriggerEnter", bullet.GetComponent<Collider>());
+        }
     }
 
     /// <summary>
@@ -133,12 +146,13 @@ public static class Host
     }
 
     /// <summary>
-    /// An active object by name or path; a map marker also by its clue key (the first part of its
+    /// An active object by name or path, or a Text by its content; a map marker also by its clue key (the first part of its
     /// label, or the part after the AR target's '-').
     /// </summary>
     public static GameObject Find(string name)
     {
-        GameObject found = GameObject.Find(name) ?? Active().FirstOrDefault(x => x.name == name);
+        GameObject found = GameObject.Find(name) ?? Active().FirstOrDefault(x => x.name == name)
+            ?? Active().FirstOrDefault(x => x.GetComponent<Text>() != null && x.GetComponent<Text>().text == name);
         if (found == null)
         {
             OnlineMapsMarker3DInstance marker = Active().Select(x => x.GetComponent<OnlineMapsMarker3DInstance>())

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 using InfinityCode.OnlineMapsExamples;
 using static Build;
 
@@ -193,6 +194,9 @@ public static partial class Scenes
         Btn("CloseAR", arBox, ui.closeArBox);
         Button share = Btn("ShareActivity", shareBox);
         share.onClick.AddListener(() => ui.ActivityShareButton(share));
+        // The share goes through Facebook when the tapped button's name holds "fb".
+        Button fbShare = Btn("fbShareActivity", shareBox);
+        fbShare.onClick.AddListener(() => ui.ActivityShareButton(fbShare));
         Btn("CloseShare", shareBox, () => shareBox.SetActive(false));
         GameObject rewardButtons = Obj("RewardButtons", voucherAnimation);
         Btn("RewardFbShare", rewardButtons, () => ui.RewardfBShareButton(rewardButtons));
@@ -229,14 +233,15 @@ public static partial class Scenes
         });
         Img("TileImage", voucherTile);
         Text name = Label("TileName", voucherTile);
-        name.gameObject.AddComponent<Button>().onClick.AddListener(() => ui.OpenVoucherDetail(name.gameObject));
+        // The editor passes each tile's own name Text; a tap selects the tile that was hit.
+        name.gameObject.AddComponent<Button>().onClick.AddListener(() => ui.OpenVoucherDetail(EventSystem.current.currentSelectedGameObject));
         Label("TileDescription", voucherTile);
         Img("TileImage", allVoucherTile);
         Label("TileName", allVoucherTile);
         Label("TileDescription", allVoucherTile);
         Btn("CloseVoucherWon", voucherAnimation, () => voucherAnimation.SetActive(false));
         Btn("CloseVouchers", voucherList, () => ui.CloseVocherlist(voucherTile.transform.parent.gameObject), () => voucherList.SetActive(false));
-        Btn("CloseAllVouchers", allVoucherList, () => allVoucherList.SetActive(false));
+        Btn("CloseAllVouchers", allVoucherList, () => ui.CloseVocherlist(allVoucherTile.transform.parent.gameObject), () => allVoucherList.SetActive(false));
         Btn("CloseVoucherDetail", voucherDetail, () => voucherDetail.SetActive(false));
     }
 

@@ -91,7 +91,6 @@ public class ActivityBoxUI : MonoBehaviour
                     UserProfileManager.UpdatingUserPoints();
                     ActivityBoxManager._openedBox = false;
                     // Static events also set the clue status to 2 on the server.
-                    // UpdatingStaticCluesStatus replaces cluesId with the media question id.
                     if (PlayerPrefsManager.GetIsStatic())
                     {
                         cluesId = UnsolvedMarker._markerLabel.Split(',')[0];
@@ -147,7 +146,6 @@ public class ActivityBoxUI : MonoBehaviour
     /// </summary>
     public static void UpdatingStaticCluesStatus()
     {
-        cluesId = MediaActivityManager.mediaQuestionId;
         Debug.Log("Bravivia: ActivityBoxUI:\t" + "Updating static clues" + "users/"+PlayerPrefsManager.GetUserDBId() + "/events/"+ EventManager.eventId+"/backpack/availableClues/" + cluesId + "/status");
         DatabaseReference mDatabaseRef = FirebaseDatabase.DefaultInstance.RootReference;
         mDatabaseRef.Child("teams/"+EventManager.eventId+"/"+PlayerPrefsManager.GetTeamId()+ "/clues/" + cluesId + "/status").SetValueAsync(2);
@@ -265,6 +263,7 @@ public class ActivityBoxUI : MonoBehaviour
         QuestionManager.WriteQuestioninBackpack(UnsolvedMarker._markerLabel, "not completed", false, qAtt, "null", qPO, qST, qAN, QID);
         QuestionManager.WriteQuestioninTaskQueue("1");
         QuestionManager._isQuestionsLoaded = false;
+        ActivityBoxManager._openedBox = false;
     }
 
     /// <summary>

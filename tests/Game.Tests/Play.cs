@@ -1,5 +1,10 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Firebase.Database;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,8 +19,11 @@ using Xunit;
 /// </summary>
 public static class Play
 {
+    private static Dictionary<FieldInfo, object> launch;
+
     public static void Start(string scene = "StartUpScene")
     {
+        Fresh();
         Host.Start(Path.Combine(AppContext.BaseDirectory, "seed.json"), scene);
     }
 
@@ -34,6 +42,45 @@ public static class Play
     {
         Start();
         Do("type Email " + email, "type Password hunt2026", "click SignInButton", "wait 3");
+    }
+
+    /// <summary>
+    /// Each test is a new launch of the app: the scripts' static fields go back to their values at
+    /// process start (collections to copies of what they held then).
+    /// </summary>
+    private static void Fresh()
+    {
+        if (launch == null)
+        {
+            launch = new Dictionary<FieldInfo, object>();
+            foreach (Type type in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+                {
+                    launch[field] = Copy(field.GetValue(null));
+                }
+            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> field in launch)
+        {
+            field.Key.SetValue(null, Copy(field.Value));
+        }
+    }
+
+    private static object Copy(object value)
+    {
+        if (value is IEnumerable items && !(value is string))
+        {
+            object copy = Activator.CreateInstance(value.GetType());
+            MethodInfo add = value.GetType().GetMethod("Add");
+            foreach (object item in items)
+            {
+                add.Invoke(copy, new[] { item });
+            }
+            return copy;
+        }
+        return value;
     }
 
     public static object Db(string path)
