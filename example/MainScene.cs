@@ -20,7 +20,8 @@ public static partial class Scenes
 
         // The map, the player on it and the marker prefabs.
         GameObject map = Obj("Map");
-        Add<OnlineMaps>(map);
+        // The map's centre (longitude, latitude) is saved on the play area: where the device is.
+        Add<OnlineMaps>(map, m => m.position = new Vector2(Input.location.lastData.longitude, Input.location.lastData.latitude));
         Add<OnlineMapsTileSetControl>(map);
         Add<OnlineMapsLocationService>(map);
         Add<MapPanTest>(map);

@@ -26,7 +26,7 @@ public class ARManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-
+        arScores = 0;
         if (spawnScript != null)
         {
             spawnScript.GetComponent<spawnplanes>().enabled = true;

@@ -154,6 +154,7 @@ public class LeaderboardUI : MonoBehaviour
     public void CloseLeaderboard()
     {
         LeaderBoard._isLeaderBoardOpened = false;
+        ActivityBoxManager._openedBox = false;
         LeadeBoard.SetActive(false);
     }
 

@@ -30,7 +30,7 @@ public class MapPanTest : MonoBehaviour
     {
         Vector2 currentCenter = map.position;
 
-        double distCovered = Utility.distFrom(currentCenter.x, currentCenter.y, currentLoc.x, currentLoc.y);
+        double distCovered = Utility.distFrom(currentCenter.y, currentCenter.x, currentLoc.y, currentLoc.x);
 
         // OnMapPan fires only once the centre is at least MIN_PAN_DISTANCE from the last reported
         // centre. currentLoc changes only then, so small moves add up.

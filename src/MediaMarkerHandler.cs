@@ -25,6 +25,7 @@ public class MediaMarkerHandler : MonoBehaviour
             {
                 UserHUDUI.TextPopUpClose();
                 _MediamarkerLabel = GetComponent<OnlineMapsMarker3DInstance>().marker.label;
+                MediaActivityManager.mquestionText = _MediamarkerLabel;
                 SceneManager.LoadScene("CameraActivity");
             }
             else if(!ActivityBoxManager._openedBox)

@@ -21,18 +21,18 @@ public class QuestionManager : MonoBehaviour
         get { return ActivityBoxManager.qmList == null ? 0 : ActivityBoxManager.qmList.Count; }
     }
 
-    private void Start()
-    {
-        // Read once per event; leaving an AR game or changing the event clears the flag.
-        if (!_isSolvedClues)
-        {
-            CluesManager.solvedCluesStoreHash = new HashSet<string>();
-            new CluesHandler().LoadSolvedClues();
-        }
-    }
+    private bool solvedCluesAsked;
 
     private void Update()
     {
+        // Read once per event (leaving an AR game or changing the event clears the flag), once the
+        // user's database id is known: a first sign-in stores it a frame after this scene starts.
+        if (!_isSolvedClues && !solvedCluesAsked && PlayerPrefsManager.GetUserDBId() != string.Empty)
+        {
+            solvedCluesAsked = true;
+            CluesManager.solvedCluesStoreHash = new HashSet<string>();
+            new CluesHandler().LoadSolvedClues();
+        }
         if (CluesManager._isSolvedClues)
         {
             CluesManager._isSolvedClues = false;

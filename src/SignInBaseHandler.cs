@@ -65,6 +65,7 @@ public class SignInBaseHandler : MonoBehaviour
                 else
                 {
                     Debug.Log("has child");
+                    PlayerPrefsManager.SetUserDBId(userAuth);
                 }
             }
         });

@@ -82,6 +82,7 @@ public class UserProfileManager : MonoBehaviour
                 GetUserProfile();
                 _isUserSaved = true;
             }
+            new FacebookApiHandler().CheckingFBConnection();
             GameManager._downloadPrecedence = 4;
             Debug.Log("tracking precedence order : " + GameManager._downloadPrecedence);
            
