@@ -364,6 +364,7 @@ public class ActivityBoxUI : MonoBehaviour
     {
         ARManager._isARMarker = false;
         arActivityBox.SetActive(false);
+        ActivityBoxManager._openedBox = false;
     }
     public void ArButtonMethod()
     {

@@ -1,4 +1,5 @@
-// Stand-in for the NativeShare plugin: logs the share and records the file path.
+// Stand-in for the NativeShare plugin: logs the share and records the file path; the share sheet
+// takes the player out of the app and back on the next frame.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,5 +12,10 @@ public static class NativeShare
     {
         Debug.Log("NativeShare: " + filePath + " (" + mimeType + ") " + body);
         Shares.Add(filePath);
+        Engine.Post(() =>
+        {
+            Engine.Focus(false);
+            Engine.Focus(true);
+        });
     }
 }
