@@ -94,6 +94,7 @@ public class AccountTests
         SignIn();
         Do("click MenuButton", "click SignOutMenu", "click SignOutYes", "wait 1");
         Assert.Equal("StartUpScene", Scene());
+        Assert.False(Shown("Canvas/Splash"));
         Assert.Equal("", PlayerPrefsManager.GetUserDBId());
         Assert.Null(FirebaseAuth.DefaultInstance.CurrentUser);
     }
