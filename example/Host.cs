@@ -75,6 +75,24 @@ public static class Host
                 Engine.SetLocation(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
                 Engine.Frame();
                 break;
+            case "heading":
+                Engine.SetHeading(float.Parse(words[1], CultureInfo.InvariantCulture));
+                Engine.Frame();
+                break;
+            case "pan":
+                // The player drags the map's centre there.
+                Engine.Run(() => OnlineMaps.instance.position = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[1], CultureInfo.InvariantCulture)));
+                Engine.Frame();
+                break;
+            case "network":
+                Engine.Reachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+                Engine.Frame();
+                break;
+            case "notification":
+                // The player taps a push notification while the app is in the background.
+                Engine.Run(() => OneSignal.Open(new OSNotificationOpenedResult()));
+                Engine.Frame();
+                break;
             case "show":
                 Console.Write(Show());
                 break;

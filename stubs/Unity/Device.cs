@@ -41,6 +41,7 @@ namespace UnityEngine
         {
             Engine.QuitCalled = true;
             Debug.Log("Application.Quit");
+            Engine.Quit();
         }
 
         public static void OpenURL(string url)

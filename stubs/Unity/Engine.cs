@@ -111,7 +111,7 @@ namespace UnityEngine
             });
         }
 
-        /// <summary>OnApplicationFocus(hasFocus) / OnApplicationQuit to every running script.</summary>
+        /// <summary>OnApplicationFocus(hasFocus) / OnApplicationQuit (on Application.Quit) to every running script.</summary>
         public static void Focus(bool hasFocus) => OnLoop(() => Broadcast("OnApplicationFocus", hasFocus));
         public static void Quit() => OnLoop(() => Broadcast("OnApplicationQuit", null));
 
