@@ -14,7 +14,6 @@ namespace AStar
 
     public enum State
     {
-        Searching,
         GoalFound,
         GoalNotFound
     }

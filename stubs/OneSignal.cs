@@ -9,8 +9,6 @@ public class OneSignal
 
     public enum OSInFocusDisplayOption
     {
-        None,
-        InAppAlert,
         Notification
     }
 
@@ -82,9 +80,7 @@ public class OSNotification
 {
     public enum DisplayType
     {
-        Notification,
-        InAppAlert,
-        None
+        Notification
     }
 
     public bool isAppInFocus;

@@ -31,14 +31,6 @@ public class OnlineMaps : MonoBehaviour
     public int zoom
     {
         get { return _zoom; }
-        set
-        {
-            _zoom = value;
-            if (OnChangeZoom != null)
-            {
-                OnChangeZoom();
-            }
-        }
     }
 
     protected virtual void Awake()

@@ -104,10 +104,5 @@ namespace SimpleJSON
                 return 0;
             }
         }
-
-        public override string ToString()
-        {
-            return exists ? element.GetRawText() : "";
-        }
     }
 }

@@ -146,9 +146,7 @@ namespace Firebase.Database
                 case string s: return s;
                 case bool b: return b;
                 case int i: return (long)i;
-                case long l: return l;
                 case float f: return Number(double.Parse(f.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture));
-                case double d: return Number(d);
             }
             throw new ArgumentException("Unsupported value type: " + value.GetType());
         }
@@ -216,15 +214,13 @@ namespace Firebase.Database
                 return;
             }
             HashSet<string> keys = new HashSet<string>();
-            string previous = null;
             foreach (DataSnapshot child in new DataSnapshot(null, now).Children)
             {
                 keys.Add(child.Key);
                 if (!l.Known.Contains(child.Key))
                 {
-                    Deliver(l, new ChildChangedEventArgs(child, previous));
+                    Deliver(l, new ChildChangedEventArgs(child));
                 }
-                previous = child.Key;
             }
             l.Known = keys;
         }
@@ -260,8 +256,6 @@ namespace Firebase.Database
         internal string Spec => Path + "|" + orderBy + "|" + (equal == null ? "" : equal.GetType().Name + ":" + equal);
 
         public Query OrderByChild(string path) => new Query(Db, Path, path, null);
-
-        public Query EqualTo(string value) => new Query(Db, Path, orderBy, value);
 
         public Query EqualTo(double value) => new Query(Db, Path, orderBy, FirebaseDatabase.Number(value));
 
@@ -406,14 +400,12 @@ namespace Firebase.Database
 
     public sealed class ChildChangedEventArgs : EventArgs
     {
-        internal ChildChangedEventArgs(DataSnapshot snapshot, string previousChildName)
+        internal ChildChangedEventArgs(DataSnapshot snapshot)
         {
             Snapshot = snapshot;
-            PreviousChildName = previousChildName;
         }
 
         public DataSnapshot Snapshot { get; }
-        public string PreviousChildName { get; }
         public DatabaseError DatabaseError { get; }
     }
 }

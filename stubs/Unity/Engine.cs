@@ -19,7 +19,6 @@ namespace UnityEngine
         public static List<string> OpenedUrls = new List<string>();
 
         static readonly LoopScheduler loop = new LoopScheduler();
-        public static TaskScheduler Scheduler => loop;
 
         const double Eps = 1e-4;
         internal static double Now;              // simulated seconds
@@ -579,16 +578,14 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
     /// <summary>What StartCoroutine returns; yielding it waits until that coroutine ends.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour Owner;
         internal IEnumerator Routine;
@@ -598,5 +595,5 @@ namespace UnityEngine
         internal bool Done;
     }
 
-    public class AsyncOperation : YieldInstruction { }
+    public class AsyncOperation { }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         public Material material
         {
             get => ReferenceEquals(own?.owner, this) ? own : own = new Material(own) { owner = this };
-            set => own = value;
         }
     }
 
@@ -43,10 +42,8 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
-
-        /// <summary>No physics runs; the velocity just takes the change.</summary>
-        public void AddForce(Vector3 force, ForceMode mode) => velocity = velocity + force;
+        /// <summary>No physics runs.</summary>
+        public void AddForce(Vector3 force, ForceMode mode) { }
     }
 
     public class AudioSource : Behaviour
@@ -94,12 +91,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite();
     }
 
     /// <summary>Holds nothing: the AssetBundleManager stand-in never yields a bundle.</summary>

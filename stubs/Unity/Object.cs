@@ -40,14 +40,11 @@ namespace UnityEngine
             return null;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
 
         // Unity's overloaded ==: a destroyed object equals null.
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && m_Destroyed);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";
@@ -114,7 +111,6 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component => (T)Engine.AddComponent(this, typeof(T));
-        public Component AddComponent(Type componentType) => Engine.AddComponent(this, componentType);
 
         /// <summary>An active object by name, or by path "a/b" (a leading "/" means a root).</summary>
         public static GameObject Find(string name)
@@ -143,12 +139,6 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.transform;
 
-        public string tag
-        {
-            get => m_GameObject.tag;
-            set => m_GameObject.tag = value;
-        }
-
         internal override string GetName() => (object)m_GameObject != null ? m_GameObject.name : base.GetName();
 
         internal override void SetName(string value)
@@ -157,9 +147,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
     }
 
     public class Behaviour : Component

@@ -15,11 +15,9 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => values[key] = value;
 
-        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+        public static int GetInt(string key) => values.TryGetValue(key, out object v) && v is int i ? i : 0;
 
         public static void SetInt(string key, int value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
         public static void Save() { }
     }
@@ -54,8 +52,7 @@ namespace UnityEngine
         {
             if (type == typeof(string)) return Quote((string)v ?? "");
             if (type == typeof(bool)) return (bool)v ? "true" : "false";
-            if (type == typeof(int) || type == typeof(long)) return Convert.ToString(v, CultureInfo.InvariantCulture);
-            if (type == typeof(float)) return Number(((float)v).ToString("R", CultureInfo.InvariantCulture));
+            if (type == typeof(int)) return Convert.ToString(v, CultureInfo.InvariantCulture);
             if (type == typeof(double)) return Number(((double)v).ToString("R", CultureInfo.InvariantCulture));
             if (type == typeof(string[]))
             {

@@ -12,7 +12,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
 
         /// <summary>A copy's listeners are its own, as a cloned button's are.</summary>
         internal UnityEvent Copy()
@@ -75,7 +74,7 @@ namespace UnityEngine.UI
     {
         int selected;
 
-        public List<OptionData> options { get; set; } = new List<OptionData>();
+        public List<OptionData> options { get; } = new List<OptionData>();
 
         /// <summary>Kept within the options, as Unity does.</summary>
         public int value
@@ -94,8 +93,6 @@ namespace UnityEngine.UI
 
         public class OptionData
         {
-            public OptionData() { }
-
             public OptionData(string text) => this.text = text;
 
             public string text { get; set; }
@@ -109,7 +106,7 @@ namespace UnityEngine.UI
 
     public class Button : MonoBehaviour
     {
-        public Events.UnityEvent onClick { get; set; } = new Events.UnityEvent();
+        public Events.UnityEvent onClick { get; } = new Events.UnityEvent();
     }
 
     public class Scrollbar : MonoBehaviour

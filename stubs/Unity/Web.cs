@@ -12,7 +12,6 @@ namespace UnityEngine
             string path = LocalFile.Resolve(url);
             if (path == null)
             {
-                error = "Cannot resolve destination host: " + url;
                 text = "";
                 return;
             }
@@ -22,7 +21,6 @@ namespace UnityEngine
 
         public string text { get; }
         public Texture2D texture { get; }
-        public string error { get; }
     }
 
     static class LocalFile
