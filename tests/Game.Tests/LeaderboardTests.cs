@@ -27,13 +27,6 @@ public class LeaderboardTests
         FirebaseDatabase.DefaultInstance.GetReference(path).SetRawJsonValueAsync(json);
     }
 
-    static void SignInWith(Action seed)
-    {
-        Start();
-        seed();
-        Do("type Email player@example.com", "type Password hunt2026", "click SignInButton", "wait 3");
-    }
-
     [Fact]
     public void BoardIsBuiltAtStartAndAgainAfterSolvedCluesWithOwnRankInHeader()
     {
@@ -104,7 +97,7 @@ public class LeaderboardTests
     [Fact]
     public void BoardsKeepCommaNamesAndTakeOnlyTheirOwnPlayers()
     {
-        SignInWith(() => Set("users/uLee/profile", "{\"name\":\"Lee, Jr\",\"points\":50}"));
+        SignIn(before: () => Set("users/uLee/profile", "{\"name\":\"Lee, Jr\",\"points\":50}"));
         Do("click MenuButton", "click LeaderboardMenu", "wait 1");
         Assert.Equal("Sara 75;Lee, Jr 50;Ali 40", Rows("GlobalRows"));
         Assert.Equal("Sara 60;Ali 40", Rows("EventRows"));
@@ -115,7 +108,7 @@ public class LeaderboardTests
     [Fact]
     public void ConnectedPlayerIsOfferedInvites()
     {
-        SignInWith(() => Set("users/uPlayer/profile/fbConnection", "1"));
+        SignIn(before: () => Set("users/uPlayer/profile/fbConnection", "1"));
         Do("click MenuButton", "click LeaderboardMenu", "wait 1", "click FriendsTab");
         Assert.True(Shown("Canvas/Leaderboard/FbInvite"));
         Assert.False(Shown("Canvas/Leaderboard/FbConnect"));

@@ -21,10 +21,11 @@ public class MainScreenTests
     // Signs in with one clue already solved in the profile and the device at the given latitude.
     static void SignInWith(string solved, float lat = 31.5204f)
     {
-        Start();
-        Engine.Run(() => FirebaseDatabase.DefaultInstance.GetReference("users/uPlayer/profile/solvedClues/madhunt/clues/" + solved).SetValueAsync(true));
-        Engine.SetLocation(lat, 74.3587f);
-        Do("type Email player@example.com", "type Password hunt2026", "click SignInButton", "wait 3");
+        SignIn(before: () =>
+        {
+            FirebaseDatabase.DefaultInstance.GetReference("users/uPlayer/profile/solvedClues/madhunt/clues/" + solved).SetValueAsync(true);
+            Engine.SetLocation(lat, 74.3587f);
+        });
     }
 
     [Fact]

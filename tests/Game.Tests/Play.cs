@@ -36,11 +36,16 @@ public static class Play
     }
 
     /// <summary>
-    /// Signs the seeded player in from the start-up scene and waits for the main screen's clues.
+    /// Signs the seeded player in from the start-up scene and waits for the main screen's clues;
+    /// before runs first, on the freshly seeded game.
     /// </summary>
-    public static void SignIn(string email = "player@example.com")
+    public static void SignIn(string email = "player@example.com", Action before = null)
     {
         Start();
+        if (before != null)
+        {
+            Engine.Run(before);
+        }
         Do("type Email " + email, "type Password hunt2026", "click SignInButton", "wait 3");
     }
 
