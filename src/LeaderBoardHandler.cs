@@ -34,15 +34,15 @@ public class LeaderBoardHandler
                 {
                     continue;
                 }
-                string entry = user.Key + "," + points + "," + name;
-                globalBoard.Add(new KeyValuePair<int, string>(int.Parse(points.ToString()), entry));
+                KeyValuePair<int, string> entry = new KeyValuePair<int, string>(int.Parse(points.ToString()), user.Key + "," + points + "," + name);
+                globalBoard.Add(entry);
                 if (eventPoints != null)
                 {
                     eventBoard.Add(new KeyValuePair<int, string>(int.Parse(eventPoints.ToString()), user.Key + "," + eventPoints + "," + name));
                 }
                 if (friends.HasChild(user.Key) || user.Key == PlayerPrefsManager.GetUserDBId())
                 {
-                    friendsBoard.Add(new KeyValuePair<int, string>(int.Parse(points.ToString()), entry));
+                    friendsBoard.Add(entry);
                 }
             }
             Fill(LeaderBoard.leaderboardList, eventBoard);

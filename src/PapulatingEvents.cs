@@ -64,8 +64,8 @@ public class PapulatingEvents : MonoBehaviour
         EventManager.eventId = eh.eventsId;
         EventManager.eventName = eh.name;
         PlayerPrefsManager.SetUserEventId(eh.eventsId);
-        PlayerPrefs.SetString("eventName", eh.name);
-        PlayerPrefs.SetString("isStatic", eh.staticClues.ChildrenCount > 0 ? "true" : "false");
+        PlayerPrefsManager.SetUserEventName(eh.name);
+        PlayerPrefsManager.SetIsStatic(eh.staticClues.ChildrenCount > 0);
         EventManager.pathToEventInUserId = "users/" + PlayerPrefsManager.GetUserDBId() + "/events";
         FireBaseHandler.LinkToDatabase();
         FirebaseDatabase.DefaultInstance.GetReference(EventManager.pathToEventInUserId + "/" + eh.eventsId + "/userinfo").GetValueAsync().ContinueWith(task =>

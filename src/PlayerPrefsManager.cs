@@ -67,6 +67,11 @@ public class PlayerPrefsManager
         return PlayerPrefs.GetString("isStatic") == "true";
     }
 
+    public static void SetIsStatic(bool isStatic)
+    {
+        PlayerPrefs.SetString("isStatic", isStatic ? "true" : "false");
+    }
+
     // A player with no team plays as a team of one, under the own database id.
     public static string GetTeamId()
     {
@@ -76,6 +81,11 @@ public class PlayerPrefsManager
     public static string GetUserEventName()
     {
         return PlayerPrefs.GetString("eventName", EventManager.eventName);
+    }
+
+    public static void SetUserEventName(string eventName)
+    {
+        PlayerPrefs.SetString("eventName", eventName);
     }
 
     public static void SetUserEventId(string eventId)
