@@ -85,6 +85,7 @@ public static partial class Scenes
             h.activityFillerLine = Img("ActivityBar", profile);
         });
         Btn("ActivityBarButton", profile, hudUI.CalculatingActivityBar);
+        Btn("CloseProfile", profile, () => profile.SetActive(false));
 
         // Events.
         GameObject eventList = Obj("EventList", canvas, false);
@@ -137,6 +138,7 @@ public static partial class Scenes
         Btn("SignOutYes", signOut, profileManager.signout);
         Btn("SignOutNo", signOut, () => signOut.SetActive(false));
         FaceBookAPIManager facebook = managers.GetComponent<FaceBookAPIManager>();
+        MenuButton(menu, "ProfileMenu", () => profile.SetActive(true));
         MenuButton(menu, "EventsMenu", events.OpenEvents);
         MenuButton(menu, "VouchersMenu", managers.GetComponent<VoucherUI>().OpenVouchersList);
         MenuButton(menu, "AllVouchersMenu", managers.GetComponent<VoucherUI>().OpeneAllVoucherlist);
@@ -146,7 +148,7 @@ public static partial class Scenes
         MenuButton(menu, "PlayARgameMenu", () => loading.LoadScene("ARgame"));
         MenuButton(menu, "SignOutMenu", () => profileManager.OpenSignOutConfirmationMessage(signOut));
         MenuButton(menu, "CloseMenu");
-        Escape(managers, canvas, activityBox, arBox, shareBox, leaderboard, voucherList, allVoucherList, voucherDetail, eventList, menu, editName, signOut);
+        Escape(managers, canvas, activityBox, arBox, shareBox, leaderboard, voucherList, allVoucherList, voucherDetail, eventList, menu, editName, signOut, profile);
     }
 
     // A menu entry closes the menu as it opens its panel.

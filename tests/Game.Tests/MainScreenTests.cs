@@ -44,6 +44,20 @@ public class MainScreenTests
     }
 
     [Fact]
+    public void ProfilePanelShowsThePointsAndSolvedCluesSoFar()
+    {
+        SignIn();
+        Do("click MenuButton", "click ProfileMenu");
+        Assert.True(Shown("Canvas/Profile"));
+        Assert.Equal(new[] { "40", "40", "0" }, new[] { "GlobalPoints", "ProfilePoints", "SolvedClues" }.Select(x => Text("Canvas/Profile/" + x)));
+        Do("click CloseProfile", "click c1", "wait 2", "type Answer a piano", "click SubmitAnswer", "wait 4", "click CloseShare");
+        Do("click MenuButton", "click ProfileMenu", "click ActivityBarButton");
+        Assert.Equal(new[] { "50", "1" }, new[] { "GlobalPoints", "SolvedClues" }.Select(x => Text("Canvas/Profile/" + x)));
+        Do("click CloseProfile");
+        Assert.False(Shown("Canvas/Profile"));
+    }
+
+    [Fact]
     public void ChoosingAnEventMakesItCurrentAndReloadsTheMainScreenForIt()
     {
         SignIn();
