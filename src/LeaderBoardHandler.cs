@@ -21,7 +21,8 @@ public class LeaderBoardHandler
                 return;
             }
             DataSnapshot users = task.Result;
-            DataSnapshot friends = users.Child(PlayerPrefsManager.GetUserDBId() + "/friends");
+            string me = PlayerPrefsManager.GetUserDBId();
+            DataSnapshot friends = users.Child(me + "/friends");
             List<KeyValuePair<int, string>> eventBoard = new List<KeyValuePair<int, string>>();
             List<KeyValuePair<int, string>> globalBoard = new List<KeyValuePair<int, string>>();
             List<KeyValuePair<int, string>> friendsBoard = new List<KeyValuePair<int, string>>();
@@ -40,7 +41,7 @@ public class LeaderBoardHandler
                 {
                     eventBoard.Add(new KeyValuePair<int, string>(int.Parse(eventPoints.ToString()), user.Key + "," + eventPoints + "," + name));
                 }
-                if (friends.HasChild(user.Key) || user.Key == PlayerPrefsManager.GetUserDBId())
+                if (friends.HasChild(user.Key) || user.Key == me)
                 {
                     friendsBoard.Add(entry);
                 }
