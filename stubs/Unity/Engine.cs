@@ -19,6 +19,7 @@ namespace UnityEngine
         public static List<string> OpenedUrls = new List<string>();
 
         static readonly LoopScheduler loop = new LoopScheduler();
+        internal static TaskScheduler MainThread => loop;
 
         const double Eps = 1e-4;
         internal static double Now;              // simulated seconds
