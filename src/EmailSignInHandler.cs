@@ -77,7 +77,8 @@ public class EmailSignInHandler : SignInBaseHandler
             * saved one in the play prefs
             * if the new user is signIN
             * */
-            //setting the authentication id
+            //setting the authentication id, keeping the one stored before for the name check below
+            string storedAuthId = PlayerPrefsManager.GetUserAuthId();
             PlayerPrefsManager.SetUserAuthId(newUser.UserId);
             Debug.Log(BraviviaTag + " get user id: -------------" + newUser.UserId + " status: " + PlayerPrefsManager.GetUserLoginStatus(PlayerPrefsManager.GetUserAuthId()));
             /*
@@ -92,7 +93,7 @@ public class EmailSignInHandler : SignInBaseHandler
                 Debug.Log(BraviviaTag + "in db user creation 1" + PlayerPrefsManager.GetUserAuthId());
                 Debug.Log(BraviviaTag + "in db user creation 1" + newUser.Email.ToString());
                 string userName;
-                if (PlayerPrefsManager.GetUserAuthId() == newUser.UserId)
+                if (storedAuthId == newUser.UserId)
                 {
                     userName = PlayerPrefsManager.GetUsername();
                 }

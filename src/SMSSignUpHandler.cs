@@ -80,6 +80,7 @@ public class SMSSignUpHandler : SignUpHandler
             /// done with authentication..
             //setting the authentication id
             Debug.Log(BraviviaTag+"setting auth id: " + newUser.UserId);
+            string storedAuthId = PlayerPrefsManager.GetUserAuthId();
             PlayerPrefsManager.SetUserAuthId(newUser.UserId);
             Debug.Log(BraviviaTag + "Authid is : ====-------------------------" + newUser.UserId);
             
@@ -90,7 +91,7 @@ public class SMSSignUpHandler : SignUpHandler
              * */
             Debug.Log("Phone provider ID: " + newUser.UserId + " writing DB: " + PlayerPrefsManager.GetUserLoginStatus(PlayerPrefsManager.GetUserAuthId()));
             string userName;
-            if (PlayerPrefsManager.GetUserAuthId() == newUser.UserId)
+            if (storedAuthId == newUser.UserId)
             {
                 userName = PlayerPrefsManager.GetUsername();
             }

@@ -24,7 +24,7 @@ class UserAuthticationId : UserProfileHandler
      * */
     public UserAuthticationId(string userAuthId, string userID)
     {
-        
+        this.userID = userID;
         this.userAuthId = userAuthId;
     }
     /*

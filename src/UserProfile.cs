@@ -17,8 +17,10 @@ class UserProfile : UserProfileHandler
      * the initial value is empty 
      * */
     public string name = string.Empty;
-    public string uname, password, fbid, fcmToken, image, level,
+    public string uname, fbid, fcmToken, image, level,
                                     DateCreated, DateUpdated, phoneNumber;
+    // not public, so it stays out of the profile json: the sign-in service holds the password
+    string password;
     public int points;
     /*
      * constructor which takes the profile values from the user
@@ -55,7 +57,7 @@ class UserProfile : UserProfileHandler
          * */
         DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
         UserProfile one = new UserProfile(uname,
-            uname, password, phoneNumber, fbid, fcmToken, image, level, points, DateCreated, DateUpdated);
+            name, password, phoneNumber, fbid, fcmToken, image, level, points, DateCreated, DateUpdated);
         //converting to json value
         string json = JsonUtility.ToJson(one);
 

@@ -107,9 +107,8 @@ public class UserProfileManager : MonoBehaviour
          }
          else if (task.IsCompleted) {
            DataSnapshot snapshot = task.Result;
-           // Only the exact string "False" counts as a revoked login. A missing node gives a null
-           // Value, and ToString on it throws inside the task.
-           if(snapshot.Value.ToString() == "False")
+           // Only the exact string "False" counts as a revoked login; a missing node keeps the login.
+           if(snapshot.Value?.ToString() == "False")
            {
                 Debug.Log("signout called");
               signout();
@@ -163,9 +162,10 @@ public class UserProfileManager : MonoBehaviour
              else if (task.IsCompleted) {
                DataSnapshot snapshot = task.Result;
                Debug.Log(BraviviaTag+"task is completed to get user profile: ");
-                 // Needs profile/image, name, points and level plus
-                 // events/<eventId>/userinfo/points to exist. If any is missing, Value is null and
-                 // the rest of this block is skipped.
+                 // Needs profile/image, name, points and level to exist. No profile node yet (the
+                 // create-profile path) leaves the load to the profile listener; no points for this
+                 // event count as 0.
+                 if (!snapshot.HasChild("profile")) return;
                  userImageURL    =snapshot.Child("profile/image").Value.ToString();
                  print(snapshot.Child("profile/image").Value.ToString());
                  userName        =snapshot.Child("profile/name").Value.ToString();
@@ -175,7 +175,7 @@ public class UserProfileManager : MonoBehaviour
                  // on the callback running where Unity objects can be used.
                  userPointsOnProfile.text =snapshot.Child("profile/points").Value.ToString();
                      print("inside task complted" +  userImageURL);
-                    userEventPoints =   int.Parse(snapshot.Child("events/" + EventManager.eventId+"/userinfo/points") .Value.ToString());   
+                    userEventPoints =   int.Parse(snapshot.Child("events/" + EventManager.eventId+"/userinfo/points") .Value?.ToString() ?? "0");   
                         print("user event id for getting score ----- :" +  EventManager.eventId + " score: "+ userEventPoints);
                     
                      userLevel       =snapshot.Child("profile/level").Value.ToString();
@@ -394,7 +394,7 @@ public class UserProfileManager : MonoBehaviour
     }
     /// <summary>
     /// Adopts the auth id as the database id only when profile/getUserIdFlag is the string "True".
-    /// Any other value clears the flag, and a missing node throws inside the task.
+    /// Any other value, or a missing node, clears the flag.
     /// </summary>
     public static void FetchUserId(){
          FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/getUserIdFlag").GetValueAsync().ContinueWith(task => {
@@ -405,13 +405,13 @@ public class UserProfileManager : MonoBehaviour
          }
          else if (task.IsCompleted) {
            DataSnapshot snapshot = task.Result;
-            print("task is compketed " + snapshot.Value.ToString()  + PlayerPrefsManager.GetUserAuthId());
-              if(snapshot.Value.ToString() =="True"){
+            print("task is compketed " + snapshot.Value?.ToString()  + PlayerPrefsManager.GetUserAuthId());
+              if(snapshot.Value?.ToString() =="True"){
                     print("user new id:     in " + snapshot.Value.ToString());
                    GetUserId();
                }else{
                    _getUserIdFlag = false;
-                   print("Bravivia: UserProfileManager:\t_getUserIdFlag" + snapshot.Value.ToString());
+                   print("Bravivia: UserProfileManager:\t_getUserIdFlag" + snapshot.Value?.ToString());
                    return;
                }
          }

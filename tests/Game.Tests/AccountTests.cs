@@ -39,6 +39,26 @@ public class AccountTests
         Assert.Equal("0", Text("Canvas/HUD/Points"));
     }
 
+    // A first record keeps no password (the sign-in service holds it) and takes no name stored by another player.
+    [Fact]
+    public void FirstRecordKeepsNoPasswordNorAnotherPlayersStoredName()
+    {
+        SignIn("newbie@example.com", before: () => PlayerPrefs.SetString("username", "Zed"));
+        Assert.Equal("Buddy!", Db("users/uNewbie/profile/name"));
+        Assert.Null(Db("users/uNewbie/profile/password"));
+    }
+
+    // No globalLogin node keeps the login; a player not yet in the event still gets the profile on the HUD.
+    [Fact]
+    public void MissingLoginFlagOrEventRecordStillLoadsTheProfile()
+    {
+        SignIn(before: () => FirebaseDatabase.DefaultInstance.GetReference("users/uPlayer/profile/globalLogin").SetValueAsync(null));
+        Assert.True(GameManager.checkingGlobalLogin);
+        SignIn(before: () => FirebaseDatabase.DefaultInstance.GetReference("users/uPlayer/events/madhunt/userinfo").SetValueAsync(null));
+        Assert.Equal("Ali", Text("Canvas/HUD/Name"));
+        Assert.Equal("0", Text("Canvas/HUD/Points"));
+    }
+
     [Fact]
     public void PhoneSignUpCreatesTheRecordAndOpensTheProfileForm()
     {
