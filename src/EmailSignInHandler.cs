@@ -1,6 +1,7 @@
 using Firebase;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -43,7 +44,7 @@ public class EmailSignInHandler : SignInBaseHandler
         //here they are using the email for 
         //the sign id
         auth = FirebaseAuth.DefaultInstance;
-        auth.SignInWithEmailAndPasswordAsync(SignInManager._signInUserName, SignInManager._signInPassWord).ContinueWith(task => {
+        auth.SignInWithEmailAndPasswordAsync(SignInManager._signInUserName, SignInManager._signInPassWord).ContinueWithOnMainThread(task => {
             if (task.IsCanceled)
             {
                 SignInManager.SignInPopUpMessage("SignInWithEmailAndPasswordAsync canceled.");

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine;
 
 /// <summary>
@@ -13,7 +14,7 @@ public class LeaderBoardHandler
     public void GenerateLeaderBoard()
     {
         FireBaseHandler.LinkToDatabase();
-        FirebaseDatabase.DefaultInstance.GetReference("users").GetValueAsync().ContinueWith(task =>
+        FirebaseDatabase.DefaultInstance.GetReference("users").GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {

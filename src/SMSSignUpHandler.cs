@@ -1,6 +1,7 @@
 using Firebase;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System.Linq;
 using System.Threading.Tasks;
@@ -33,7 +34,7 @@ public class SMSSignUpHandler : SignUpHandler
           verificationCompleted: (credential) => {
               Debug.Log("Phone Auth, auto-verification completed");
               auth.SignInWithCredentialAsync(credential).
-              ContinueWith(HandleSigninResult);
+              ContinueWithOnMainThread(HandleSigninResult);
           },
           //if the verification is fail
           verificationFailed: (error) => {
@@ -65,7 +66,7 @@ public class SMSSignUpHandler : SignUpHandler
         Debug.Log("user cred: " + PlayerPrefs.GetString("phoneAuthVerificationId") + " : " + SignUpManager.smsCode);
         Credential credential = provider.GetCredential(PlayerPrefs.GetString("phoneAuthVerificationId"), SignUpManager.smsCode);
        
-        auth.SignInWithCredentialAsync(credential).ContinueWith(task =>
+        auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -133,7 +134,7 @@ public class SMSSignUpHandler : SignUpHandler
         DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
 
         FirebaseDatabase.DefaultInstance
-.GetReference("users").GetValueAsync().ContinueWith(task =>
+.GetReference("users").GetValueAsync().ContinueWithOnMainThread(task =>
 {
     Debug.Log(BraviviaTag+"inside init method2: "+task.IsCompleted);
     if (task.IsFaulted)

@@ -1,5 +1,6 @@
 using Firebase;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using UnityEngine;
 
@@ -46,7 +47,7 @@ public class SignInBaseHandler : MonoBehaviour
         FirebaseApp.DefaultInstance.SetEditorDatabaseUrl("https://YOUR-PROJECT-ID.firebaseio.com/");
         DatabaseReference rootReference = FirebaseDatabase.DefaultInstance.RootReference;
         // This reads the whole "users" node just to check if one child exists.
-        FirebaseDatabase.DefaultInstance.GetReference("users").GetValueAsync().ContinueWith(task =>
+        FirebaseDatabase.DefaultInstance.GetReference("users").GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {

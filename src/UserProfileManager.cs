@@ -1,6 +1,7 @@
 using Firebase;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System;
 using System.Collections;
@@ -100,7 +101,7 @@ public class UserProfileManager : MonoBehaviour
         FireBaseHandler.LinkToDatabase();
       FirebaseDatabase.DefaultInstance
        .GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/globalLogin")
-       .GetValueAsync().ContinueWith(task => {
+       .GetValueAsync().ContinueWithOnMainThread(task => {
          if (task.IsFaulted) {
            // Handle the error...
            Debug.Log(BraviviaTag+"Error: " + task.Exception);
@@ -147,13 +148,13 @@ public class UserProfileManager : MonoBehaviour
             FirebaseDatabase.DefaultInstance.RootReference;
         Debug.Log(BraviviaTag+"get using profile: users/" + PlayerPrefsManager.GetUserDBId());
 
-        // The try only covers starting the request. Exceptions inside the ContinueWith callback,
+        // The try only covers starting the request. Exceptions inside the continuation,
         // such as a missing child or int.Parse failing, stay in the task and are not caught here.
         try
         {
             FirebaseDatabase.DefaultInstance
            .GetReference("users/" + PlayerPrefsManager.GetUserDBId())
-           .GetValueAsync().ContinueWith(task => {
+           .GetValueAsync().ContinueWithOnMainThread(task => {
              Debug.Log(BraviviaTag+"getting--&&&&---------- using profile: users/" + PlayerPrefsManager.GetUserDBId());
              if (task.IsFaulted) {
                // Handle the error...
@@ -171,8 +172,8 @@ public class UserProfileManager : MonoBehaviour
                  userName        =snapshot.Child("profile/name").Value.ToString();
                  print(userName);
                  userPoints      =int.Parse(snapshot.Child("profile/points").Value.ToString());
-                 // Sets UI text and starts a coroutine from a task continuation, so this depends
-                 // on the callback running where Unity objects can be used.
+                 // Sets UI text and starts a coroutine, which is why the continuation runs on the
+                 // main thread.
                  userPointsOnProfile.text =snapshot.Child("profile/points").Value.ToString();
                      print("inside task complted" +  userImageURL);
                     userEventPoints =   int.Parse(snapshot.Child("events/" + EventManager.eventId+"/userinfo/points") .Value?.ToString() ?? "0");   
@@ -397,7 +398,7 @@ public class UserProfileManager : MonoBehaviour
     /// Any other value, or a missing node, clears the flag.
     /// </summary>
     public static void FetchUserId(){
-         FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/getUserIdFlag").GetValueAsync().ContinueWith(task => {
+         FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/getUserIdFlag").GetValueAsync().ContinueWithOnMainThread(task => {
                         print("Bravivia: UserProfileManager:\tlistening values users/" + PlayerPrefsManager.GetUserDBId() + "/profile/getUserIdFlag");
          if (task.IsFaulted) {
            // Handle the error...

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Firebase.Database;
+using Firebase.Extensions;
 
 /// <summary>
 /// Handles the first-run profile form and interest tagging, then loads MainApplication.
@@ -27,9 +28,9 @@ public class UserProfileUI : MonoBehaviour {
         {
             FireBaseHandler.LinkToDatabase();
 
-            // ContinueWith may run off the main thread, where Unity calls such as SetActive and
-            // LoadScene are not guaranteed to work.
-            FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/tagsoccurrences").GetValueAsync().ContinueWith(task =>
+            // The continuation runs on the main thread, where Unity calls such as SetActive and
+            // LoadScene work.
+            FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/tagsoccurrences").GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted)
                 {
