@@ -140,6 +140,8 @@ public class SMSSignUpHandler : SignUpHandler
     if (task.IsFaulted)
     {
         Debug.Log(BraviviaTag+"Error: " + task.Exception);
+        SignUpManager.HideSignUpPopUpMessageHard();
+        SignUpManager.SignUpPopUpMessage("Connection Error! Try Again");
     }
     else if (task.IsCompleted)
     {

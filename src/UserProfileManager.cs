@@ -41,6 +41,9 @@ public class UserProfileManager : MonoBehaviour
 
     // user ui
     public Text userPointsOnProfile;
+    // the profile listener and its reference, removed at destroy
+    DatabaseReference profileReference;
+    EventHandler<ValueChangedEventArgs> profileListener;
 
     private void Awake()
     {
@@ -224,10 +227,10 @@ public class UserProfileManager : MonoBehaviour
 
         DatabaseReference root = FirebaseDatabase.DefaultInstance.RootReference;
 
-         // Adds a new handler on every call and never removes it. Reads "uname" here, while
+         // Adds a handler that OnDestroy removes. Reads "uname" here, while
          // GetUserProfile reads "name"; UpdateUserProfile writes both with the same value.
-         FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile")
-            .ValueChanged += (object sender2, ValueChangedEventArgs e2) =>
+         (profileReference = FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile"))
+            .ValueChanged += profileListener = (object sender2, ValueChangedEventArgs e2) =>
             {
                 if (e2.DatabaseError != null)
                 {
@@ -246,6 +249,10 @@ public class UserProfileManager : MonoBehaviour
                     
                 }
             };
+    }
+    private void OnDestroy()
+    {
+        if (profileReference != null) profileReference.ValueChanged -= profileListener;
     }
     public static  void ListenToPerEventInfo()
     {

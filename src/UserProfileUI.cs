@@ -126,16 +126,15 @@ public class UserProfileUI : MonoBehaviour {
     IEnumerator WaitingForusernameUpdate()
     {
         Debug.Log("username updating waiting...");
-        // Leaves the loop only when _UILogText is exactly "done", so the "error" check after it
-        // cannot match.
-        while (_UILogText != "done")
+        // Leaves the loop when _UILogText is "done" or "error"; "error" keeps the form open.
+        while (_UILogText != "done" && _UILogText != "error")
         {
             print("in while");
             yield return new WaitForSeconds(0.5f);
         }
         if(_UILogText.Contains("error"))
         {
-            UILogText.name = "Error in updating name, Try Again!";
+            UILogText.GetComponent<Text>().text = "Error in updating name, Try Again!";
         }
         else
         {
