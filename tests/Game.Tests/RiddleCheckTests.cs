@@ -18,4 +18,13 @@ public class RiddleCheckTests
         Assert.True(FuzzyString.InLimits("piano", "a piano", 2));
         Assert.False(FuzzyString.InLimits("a piano keyboard", "a piano", 2));
     }
+
+    // Spaces around or between the typed words are not words; a blank answer still fails.
+    [Fact]
+    public void ExtraSpacesInTheAnswerAreIgnored()
+    {
+        Assert.True(FuzzyString.InLimits(" piano ", "piano", 2));
+        Assert.True(FuzzyString.InLimits("grand  piano", "grand piano", 2));
+        Assert.False(FuzzyString.InLimits("  ", "piano", 2));
+    }
 }

@@ -7,13 +7,14 @@ namespace Assets.Scripts.Misc
         private const string BraviviaTag = "Bravivia: FuzzyString:\t";
 
         /// <summary>
-        /// True only when every whitespace-separated word of target is within threshold edits of
-        /// some word in reference, e.g. "helo world" against "hello world" with threshold 1.
+        /// True only when target has a word and every whitespace-separated word of it is within
+        /// threshold edits of some word in reference, e.g. "helo world" against "hello world" with
+        /// threshold 1.
         /// </summary>
         public static bool InLimits(string target, string reference, int threshold)
         {
             var results = ComputeMultiple(target, reference, threshold);
-            var flag = true;
+            var flag = results.Length > 0;
             for (var i = 0; i < results.Length; i++)
                 if (results[i] > threshold)
                 {
@@ -26,7 +27,7 @@ namespace Assets.Scripts.Misc
 
         private static int[] ComputeMultiple(string target, string reference, int threshold)
         {
-            var targetComponents = target.Split();
+            var targetComponents = target.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             var Distances = new int[targetComponents.Length];
             for (var i = 0; i < targetComponents.Length; i++)
                 Distances[i] = Compute(targetComponents[i], reference, threshold);
