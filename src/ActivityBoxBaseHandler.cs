@@ -4,6 +4,7 @@ using Firebase.Database;
 using Firebase.Unity.Editor;
 using System;
 using Firebase;
+using Firebase.Extensions;
 
 /// <summary>
 /// Holds the question-fetch flow for an activity box as static flags, so every instance and other
@@ -29,8 +30,8 @@ public class ActivityBoxBaseHandler : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
-		// The database callbacks run off the main thread and cannot start coroutines, so they
-		// raise this flag and the polling happens here instead.
+		// The database callbacks cannot start coroutines, so they raise this flag and the polling
+		// happens here instead.
 		if(_isQuestionNull)
 		{
 			StartCoroutine (NullQuestionReturn ());
@@ -61,8 +62,9 @@ public class ActivityBoxBaseHandler : MonoBehaviour {
                     DataSnapshot snapshot = task.Result;
 
                     // The stored boolean comes back as a boxed bool whose string form is "True",
-                    // so only a true value opens the way.
-                    if (snapshot.Value.ToString() == "True") {
+                    // so only a true value, or no node yet (GetCurrentQuestionId then writes the
+                    // placeholder question), opens the way.
+                    if (snapshot.Value == null || snapshot.Value.ToString() == "True") {
                         _markerFound = true;
                     }
                     else
@@ -88,7 +90,7 @@ public class ActivityBoxBaseHandler : MonoBehaviour {
         FirebaseEditorExtensions.SetEditorDatabaseUrl(FirebaseApp.DefaultInstance, FireBaseHandler.fireBaseDBUrl);
         DatabaseReference DbReference = FirebaseDatabase.DefaultInstance.RootReference;
         FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/availableQuestionObject")
-            .GetValueAsync().ContinueWith(task =>
+            .GetValueAsync().ContinueWithOnMainThread(task =>
             {
 
                 if (task.IsFaulted)

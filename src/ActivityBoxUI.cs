@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Firebase.Database;
+using Firebase.Extensions;
 using System.IO;
 
 public class ActivityBoxUI : MonoBehaviour
@@ -73,10 +74,11 @@ public class ActivityBoxUI : MonoBehaviour
                 if (FuzzyString.InLimits(inf.text.ToLower(), ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).manswer.ToLower(), FUZZY_THRESHOLD))
                 {
                     answerFields.SetActive(false);
-                    // Takes the second '_' part of the marker name and drops its last 7
-                    // characters. For example "x_cafe_tracker" gives "cafe_tracker", which becomes
-                    // "cafe". A name with no '_' throws, and the catch handles it.
-                    tempMarkerName = UnsolvedMarker._markerName.Split('_')[1].Remove(UnsolvedMarker._markerName.Split('_')[1].Length - 7);//removing _tracker
+                    // Drops the last 7 characters of the marker name, then takes its second '_'
+                    // part. For example "x_cafe_tracker" gives "cafe", and
+                    // "unsolvedmarker_madhunt(Clone)" gives "madhunt". A name with no '_' throws,
+                    // and the catch handles it.
+                    tempMarkerName = UnsolvedMarker._markerName.Remove(UnsolvedMarker._markerName.Length - 7).Split('_')[1];//removing tracker or (Clone)
                     print("brand marker name" + tempMarkerName);
 
                     MapManager.changeMarkerAsset(UnsolvedMarker._markerLabel, tempMarkerName);
@@ -152,9 +154,8 @@ public class ActivityBoxUI : MonoBehaviour
         Debug.Log("teams/" + EventManager.eventId + "/" + PlayerPrefsManager.GetTeamId() + "/clues/" + UnsolvedMarker._markerLabel + "/status");
         mDatabaseRef.Child("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/availableClues/" + cluesId + "/status").SetValueAsync(2);
         DatabaseReference reference = FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/availableClues/");
-        // The continuation can run off the main thread, so the work inside only sets flags, writes
-        // to the database and calls other static methods.
-        reference.OrderByChild("status").EqualTo(2).GetValueAsync().ContinueWith(task =>
+        // The continuation runs on the main thread, as it reads PlayerPrefs and the location.
+        reference.OrderByChild("status").EqualTo(2).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -412,6 +413,7 @@ public class ActivityBoxUI : MonoBehaviour
         UnityEngine.ScreenCapture.CaptureScreenshot("screenshot.png");
         int width = Screen.width;
         int height = Screen.height;
+        Destroy(MediaActivityManager.fbShareImage);
         Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();

@@ -1,14 +1,15 @@
 using UnityEngine;
 using Firebase.Database;
+using Firebase.Extensions;
 
 public class CheckingEmptyNode : MonoBehaviour
 {
-    private bool localBool;
+    public bool localBool;
 
     /// <summary>
-    /// The result lands in localBool later, on the task's continuation. It is true when the read
-    /// fails or the node has no children, and false otherwise. The continuation may run off Unity's
-    /// main thread.
+    /// The result lands in localBool later, on the task's continuation, for the caller to read. It
+    /// is true when the read fails or the node has no children, and false otherwise. The
+    /// continuation runs on Unity's main thread.
     /// </summary>
     public void CheckingNode(string path)
     {
@@ -17,7 +18,7 @@ public class CheckingEmptyNode : MonoBehaviour
         DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
         FirebaseDatabase.DefaultInstance
                 .GetReference(path)
-                .GetValueAsync().ContinueWith(task =>
+                .GetValueAsync().ContinueWithOnMainThread(task =>
                 {
                     if (task.IsFaulted)
                     {

@@ -56,7 +56,7 @@ class UserEventInBackPack : UserProfileHandler
 		DatabaseReference DbReference = FirebaseDatabase.DefaultInstance.RootReference;
 		UserEventInBackPack backpack = new UserEventInBackPack (Name);
 		string json = JsonUtility.ToJson (backpack);
-		DbReference.Child ("users").Child (profileFireBaseId).Child ("backpack").Child ("lifeLine").Child (lifLineFireBaseId).Child ("events").SetRawJsonValueAsync (json);
+		DbReference.Child ("users").Child (profileFireBaseId).Child ("backpack").Child ("lifeLine").Child (lifLineFireBaseId).Child ("events").Push ().SetRawJsonValueAsync (json);
 		Debug.Log ("Bravivia: UserEventInBackPack - LifeLine: \tdata write");
 	}
 }

@@ -76,4 +76,43 @@ public class ActivityTests
             "click CloseAllVouchers", "wait 1", "click MenuButton", "click AllVouchersMenu", "wait 1");
         Assert.Equal(2, GameObject.Find("Canvas/AllVoucherList/AllVoucherRows").transform.childCount - 1);
     }
+
+    // A marker named prefix_name_tracker solves like any other; a player with no questionUpdated
+    // node yet gets a question instead of an endless wait.
+    [Fact]
+    public void TrackerNamedMarkerSolvesAndANewPlayerGetsAQuestion()
+    {
+        SignIn();
+        Engine.Run(() => Host.Find("c1").name = "unsolvedmarker_madhunt_tracker(Clone)");
+        Do("click c1", "wait 2", "type Answer a piano", "click SubmitAnswer", "wait 4");
+        Assert.Equal(true, Db("users/uPlayer/profile/solvedClues/madhunt/clues/c1"));
+        Assert.Contains("solvedmarker", Host.Find("c1").name);
+        SignIn("newbie@example.com");
+        Do("click c1", "wait 3");
+        Assert.Equal("I have keys but open no locks. What am I?\n", Text("Canvas/ActivityBox/Question"));
+    }
+
+    // Events written to a lifeline are added beside the earlier ones; an empty node reads as empty.
+    [Fact]
+    public void LifelineKeepsEveryEventAndTheEmptyNodeCheckIsReadable()
+    {
+        Start();
+        Engine.Run(() =>
+        {
+            UserProfileHandler.profileFireBaseId = "uPlayer";
+            new LifeLine("Hint", "One hint", "1", "").WriteNewUser();
+            new UserEventInBackPack("madhunt").WriteNewUser();
+            new UserEventInBackPack("citywalk").WriteNewUser();
+        });
+        DataSnapshot events = FirebaseDatabase.DefaultInstance.GetReference("users/uPlayer/backpack/lifeLine/" + UserProfileHandler.lifLineFireBaseId + "/events").GetValueAsync().Result;
+        Assert.Equal(new[] { "madhunt", "citywalk" }, events.Children.Select(e => e.Child("Name").Value));
+        SignIn();
+        CheckingEmptyNode check = GameObject.Find("Managers").GetComponent<CheckingEmptyNode>();
+        Engine.Run(() => check.CheckingNode("users/uNewbie/events"));
+        Do("wait 0.2");
+        Assert.True(check.localBool);
+        Engine.Run(() => check.CheckingNode("vouchers/voucher"));
+        Do("wait 0.2");
+        Assert.False(check.localBool);
+    }
 }
