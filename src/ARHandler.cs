@@ -1,4 +1,5 @@
 using Firebase.Database;
+using Firebase.Extensions;
 using System;
 
 public class ARHandler {
@@ -19,7 +20,7 @@ public class ARHandler {
         FireBaseHandler.LinkToDatabase();
         DatabaseReference myRef = FirebaseDatabase.DefaultInstance.RootReference;
         FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/ARcoins")
-            .GetValueAsync().ContinueWith(task => {
+            .GetValueAsync().ContinueWithOnMainThread(task => {
                 if (task.IsFaulted) {
                     UnityEngine.Debug.Log(BraviviaTag+"Error: " + task.Exception);
                 }

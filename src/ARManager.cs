@@ -66,8 +66,8 @@ public class ARManager : MonoBehaviour
 
     public static void DecrementChances()
     {
-        // The local count drops before ARHandler writes the change.
-        arCointCounter--;
+        // The local count drops, never below zero, before ARHandler writes the change.
+        arCointCounter = System.Math.Max(0, arCointCounter - 1);
         ARHandler arh = new ARHandler();
         arh.ARCoinsCouter();
     }

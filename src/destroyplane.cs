@@ -10,6 +10,7 @@ public class destroyplane : MonoBehaviour
     /// integer.
     /// </summary>
     public static Text score_txt;
+    private bool hit;
     // Start is called before the first frame update
 
     private void Start()
@@ -24,10 +25,11 @@ public class destroyplane : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        // Only Bullet-tagged colliders score. Each hit adds 10 points and lowers the live target
-        // count by one. Destruction waits 0.4 s after the sound starts.
-        if (other.gameObject.tag == "Bullet")
+        // Only Bullet-tagged colliders score. The first hit adds 10 points and lowers the live
+        // target count by one; later hits before destruction (0.4 s after the sound) count nothing.
+        if (other.gameObject.tag == "Bullet" && !hit)
         {
+            hit = true;
             GetComponent<AudioSource>().Play();
 
             Destroy(gameObject, 0.4f);

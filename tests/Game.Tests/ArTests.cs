@@ -1,3 +1,4 @@
+using Firebase.Database;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -104,5 +105,30 @@ public class ArTests
         Do("click Plane(Clone)", "click BackToMain", "wait 3", "click c5", "wait 1", "click PlayAR", "wait 0.5", "click BackToMain", "wait 3");
         Assert.Equal(1L, Db(Coins));
         Assert.Equal(45L, Db(Points));
+    }
+
+    // Two bullets into one plane before it goes score it once.
+    [Fact]
+    public void APlaneHitTwiceScoresOnce()
+    {
+        PlayClue("c5");
+        GameObject plane = GameObject.Find("ImageTarget").transform.GetChild(0).gameObject;
+        int planes = spawnplanes.plane_count;
+        Host.Click(plane);
+        Host.Click(plane);
+        Assert.Equal("10", Text("Canvas/Score_count"));
+        Assert.Equal(planes - 1, spawnplanes.plane_count);
+    }
+
+    // The last chance spent on completing, then the back key: no chance is left, none below zero.
+    [Fact]
+    public void BackAfterTheLastChanceLeavesZeroAndTheMarkerRefuses()
+    {
+        SignIn(before: () => FirebaseDatabase.DefaultInstance.GetReference(Coins).SetValueAsync(1));
+        Do("click c6", "wait 1", "click PlayAR", "wait 1.5", "click fakeFigure(Clone)", "wait 1.5", "click realNaruto(Clone)", "key Escape", "wait 3");
+        Assert.Equal("MainApplication", Scene());
+        Assert.Equal(0L, Db(Coins));
+        Do("click c6", "wait 1");
+        Assert.False(Shown("Canvas/ARBox"));
     }
 }
