@@ -2,6 +2,7 @@ using Firebase;
 using Firebase.Database;
 using Firebase.Storage;
 using Firebase.Unity.Editor;
+using Firebase.Extensions;
 using System;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -117,7 +118,7 @@ public class VoucherHandler
         DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
         //checking through the childs that if it has
         FirebaseDatabase.DefaultInstance
-        .GetReference("users/" + PlayerPrefsManager.GetUserDBId()+"/events/"+EventManager.eventId+ "/backpack/counter/draw").GetValueAsync().ContinueWith(task =>
+        .GetReference("users/" + PlayerPrefsManager.GetUserDBId()+"/events/"+EventManager.eventId+ "/backpack/counter/draw").GetValueAsync().ContinueWithOnMainThread(task =>
         {
 
             if (task.IsFaulted)
@@ -127,7 +128,7 @@ public class VoucherHandler
             else if (task.IsCompleted)
             {
                 DataSnapshot snapshot = task.Result;
-                if (snapshot != null)
+                if (snapshot != null && snapshot.Value != null)
                 {
                     string draw = snapshot.Value.ToString();
                     float randomvalue = Random.Range(0f, 1f);
@@ -205,7 +206,7 @@ public class VoucherHandler
                 else
                 {
                     Debug.Log("no voucher found");
-                    VoucherManager._isVoucherUpdatede = true;
+                    VoucherManager._isAllVouchersUpdated = true;
                 }
             }
         });

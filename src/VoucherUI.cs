@@ -231,8 +231,16 @@ public class VoucherUI : MonoBehaviour
                     }
                     else
                     {
-                        Texture2D tex = ((DownloadHandlerTexture)uw.downloadHandler).texture as Texture2D;
-                        temps = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.0f, 0.0f), 100.0f);
+                        try
+                        {
+                            Texture2D tex = ((DownloadHandlerTexture)uw.downloadHandler).texture as Texture2D;
+                            temps = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.0f, 0.0f), 100.0f);
+                        }
+
+                        catch (Exception)
+                        {
+                            temps = _tempVoucher;
+                        }
                     }
                     temps.name = v.voucherName + "_qr";
                     VoucherManager.voucherImage.Add(temps);
