@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Firebase.Database;
 using Firebase.Unity.Editor;
 
@@ -50,7 +51,7 @@ public class CluesHandler {
 		string markerInformation = string.Empty;
 		MarkerBaseHandler markerBaseHandler = new MarkerBaseHandler ();
         // The marker position string is "lat,lon", for example "51.5,-0.12".
-        string pos = cluesSnapshot.Child("latitude").Value.ToString() + "," + cluesSnapshot.Child("longitude").Value.ToString();
+        string pos = Convert.ToString(cluesSnapshot.Child("latitude").Value, CultureInfo.InvariantCulture) + "," + Convert.ToString(cluesSnapshot.Child("longitude").Value, CultureInfo.InvariantCulture);
         SendingLocationToFireBase.childCOunt += 1;
 
         double x = Double.Parse(cluesSnapshot.Child("latitude").Value.ToString());
@@ -91,7 +92,7 @@ public class CluesHandler {
             if (cluesSnapshot.Key.Contains("bc9"+EventManager.eventId))
             {
                 UnityEngine.Debug.Log("plotting default marker" + UnityEngine.Input.location.lastData.latitude.ToString());
-                pos = UnityEngine.Input.location.lastData.latitude.ToString() + "," + UnityEngine.Input.location.lastData.longitude.ToString();
+                pos = UnityEngine.Input.location.lastData.latitude.ToString(CultureInfo.InvariantCulture) + "," + UnityEngine.Input.location.lastData.longitude.ToString(CultureInfo.InvariantCulture);
             }
             if (QuestionManager.solvedCluesHash.Contains(cluesSnapshot.Key))
             {

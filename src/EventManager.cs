@@ -30,6 +30,7 @@ public class EventManager : MonoBehaviour
         _isEventChange = false;
         _isEventsDownloaded = false;
         eventList = new List<EventBaseHandler>();
+        eventDownload = false;
         _cluesAvailable = false;
     }
 

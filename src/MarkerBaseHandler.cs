@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Firebase.Unity;
 using Firebase;
 using Firebase.Unity.Editor;
@@ -388,8 +389,8 @@ public class MarkerBaseHandler : MonoBehaviour
         }
 
         string[] markerGeoLocation = markerLoc.Split(',');
-        float _Latitude = float.Parse(markerGeoLocation[0]);
-        float _Longitude = float.Parse(markerGeoLocation[1]);
+        float _Latitude = float.Parse(markerGeoLocation[0], CultureInfo.InvariantCulture);
+        float _Longitude = float.Parse(markerGeoLocation[1], CultureInfo.InvariantCulture);
 
         if (markertype == "AR")
         {
@@ -430,8 +431,8 @@ public class MarkerBaseHandler : MonoBehaviour
             return;
         }
         string[] markerGeoLocation = markerLoc.Split(',');
-        float _Latitude = float.Parse(markerGeoLocation[0]);
-        float _Longitude = float.Parse(markerGeoLocation[1]);
+        float _Latitude = float.Parse(markerGeoLocation[0], CultureInfo.InvariantCulture);
+        float _Longitude = float.Parse(markerGeoLocation[1], CultureInfo.InvariantCulture);
 
 
         if (brandType == String.Empty)

@@ -34,7 +34,7 @@ public class NetworkConnection : MonoBehaviour
             Debug.Log("cno connection" + PreviousStatus);
             if (PreviousStatus != NetworkReachability.NotReachable)
             {
-                onConnectionLost();
+                onConnectionLost?.Invoke();
                 Debug.Log("cno connection");
             }
         }
@@ -43,7 +43,7 @@ public class NetworkConnection : MonoBehaviour
             if (PreviousStatus == NetworkReachability.NotReachable)
             {
 
-                onConnectionRestored();
+                onConnectionRestored?.Invoke();
             }
         }
     }

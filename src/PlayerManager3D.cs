@@ -125,6 +125,7 @@ public class PlayerManager3D : MonoBehaviour
                 {
                     control.RemoveMarker3D(locationMarker);
                     locationMarker = control.AddMarker3D(position, move);
+                    locationMarker.scale = zoomConst;
                     locationMarker.label = MOVE;
                 }
                 else
@@ -138,6 +139,7 @@ public class PlayerManager3D : MonoBehaviour
                 {
                     control.RemoveMarker3D(locationMarker);
                     locationMarker = control.AddMarker3D(position, idle);
+                    locationMarker.scale = zoomConst;
                     locationMarker.label = IDLE;
                 }
             }

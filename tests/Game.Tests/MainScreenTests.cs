@@ -1,3 +1,6 @@
+using System;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using Firebase.Database;
 using UnityEngine;
@@ -70,6 +73,8 @@ public class MainScreenTests
         Assert.Equal("City Walk", Text("Canvas/HUD/EventName"));
         Assert.NotNull(Host.Find("s1"));
         Assert.Null(Host.Find("c1"));
+        Do("click MenuButton", "click EventsMenu", "wait 1");
+        Assert.Equal("Old City Hunt", Text("Canvas/EventList/EventRows/madhunt/EventName"));
     }
 
     [Fact]
@@ -78,8 +83,10 @@ public class MainScreenTests
         SignIn();
         Do("location 31.5205 74.3587");
         Assert.NotNull(GameObject.Find("Map/PlayerWalk(Clone)"));
+        Assert.Equal(0.5f, GameObject.Find("Map/PlayerWalk(Clone)").GetComponent<OnlineMapsMarker3DInstance>().marker.scale);
         Do("location 31.520514 74.3587");
         Assert.NotNull(GameObject.Find("Map/PlayerIdle(Clone)"));
+        Assert.Equal(0.5f, GameObject.Find("Map/PlayerIdle(Clone)").GetComponent<OnlineMapsMarker3DInstance>().marker.scale);
         Engine.SetHeading(135);
         Do("click CompassButton");
         Assert.Equal(315f, GameObject.Find("Map/PlayerIdle(Clone)").transform.rotation.eulerAngles.y, 1);
@@ -113,6 +120,37 @@ public class MainScreenTests
         Engine.Reachability = NetworkReachability.ReachableViaCarrierDataNetwork;
         Do("wait 5");
         Assert.False(Shown("Canvas/MessageHard"));
+        // A scene with no GameManager: nothing listens to the connection events.
+        Start("ARgame");
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Do("network off", "wait 6", "network on", "wait 6");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
+    public void CluesArePlacedRightWhereTheDecimalSeparatorIsAComma()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            SignIn(before: () => FirebaseDatabase.DefaultInstance.GetReference("events/madhunt/clues/bc9madhunt").SetRawJsonValueAsync("{\"latitude\": 31.5203, \"longitude\": 74.3586, \"type\": \"G\"}"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        Assert.Equal(new Vector2(74.3587f, 31.5207f), Host.Find("c1").GetComponent<OnlineMapsMarker3DInstance>().marker.position);
+        Assert.Equal(new Vector2(74.3587f, 31.5204f), Host.Find("bc9madhunt").GetComponent<OnlineMapsMarker3DInstance>().marker.position);
     }
 
     [Fact]
