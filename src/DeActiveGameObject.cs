@@ -17,6 +17,7 @@ public class DeActiveGameObject : MonoBehaviour
     void OnEnable()
     {
         _timerStart = true;
+        time = 0;
     }
 
     IEnumerator GameObjDeactive(float t)

@@ -1,5 +1,6 @@
 using System;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine;
 
 /// <summary>
@@ -57,7 +58,7 @@ public class EventBaseHandler {
         FireBaseHandler.LinkToDatabase();
         DownloadImage downloadImage = new DownloadImage();
 
-        FirebaseDatabase.DefaultInstance.GetReference("events").GetValueAsync().ContinueWith(task => {
+        FirebaseDatabase.DefaultInstance.GetReference("events").GetValueAsync().ContinueWithOnMainThread(task => {
             if (task.IsFaulted) {
                 UnityEngine.Debug.Log(BraviviaTag + "Error: " + task.Exception);
             }

@@ -63,6 +63,12 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        NetworkConnection.onConnectionLost -= onConnectionLost;
+        NetworkConnection.onConnectionRestored -= onConnectionFound;
+    }
+
     void onConnectionLost()
     {
         print("in the method on connection lost");

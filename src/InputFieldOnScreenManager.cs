@@ -24,6 +24,8 @@ public class InputFieldOnScreenManager : MonoBehaviour
         {
             if (!p_currentInput.isFocused)
             {
+                // Stops a lift still under way, so it cannot carry the panel back up.
+                LeanTween.cancel(gameObject);
                 transform.position = p_originalPosition;
                 p_currentInput = null;
             }

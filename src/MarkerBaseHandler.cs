@@ -2,8 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Threading.Tasks;
 using Firebase.Unity;
 using Firebase;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using Firebase.Database;
 using UnityEngine;
@@ -122,12 +124,10 @@ public class MarkerBaseHandler : MonoBehaviour
                                 localUri.Add(item.Value.ToString() + "," + item.Key.ToString());
                             }
                         }
-
-                        // Set only when the snapshot has children; on a fault or an empty node the
-                        // loop below keeps waiting.
-                        _isURlGet = true;
                     }
                 }
+                // Set also on a fault or an empty node, so the loop below ends with no brand URLs.
+                _isURlGet = true;
             });
         }
         catch(Exception e)
@@ -173,7 +173,7 @@ public class MarkerBaseHandler : MonoBehaviour
             {
                 if (task.IsFaulted || task.IsCanceled)
                 {
-                    Debug.Log(task.Exception.ToString());
+                    Debug.Log(task.Exception);
                     // On failure a fallback bundle is requested, and the flag is still set, so
                     // loadb below runs with an empty uri.
                     GetURIMarker();
@@ -216,11 +216,11 @@ public class MarkerBaseHandler : MonoBehaviour
         string uri = string.Empty;
         string name = "madhunt_marker";
         StorageReference storageReference = FirebaseStorage.DefaultInstance.GetReferenceFromUrl(FireBaseHandler.fireBaseDBFileUrl + "markers/" + name);
-        storageReference.GetDownloadUrlAsync().ContinueWith((task1) =>
+        storageReference.GetDownloadUrlAsync().ContinueWithOnMainThread((task1) =>
         {
             if (task1.IsFaulted || task1.IsCanceled)
             {
-                Debug.Log(task1.Exception.ToString());
+                Debug.Log(task1.Exception);
             }
             else
             {
@@ -327,10 +327,13 @@ public class MarkerBaseHandler : MonoBehaviour
             catch (Exception e)
             {
                 Debug.Log("exception caught : " + e.Message+"  "+brandid);
-                _solvedmarker = offlineSolvedMarker;
-                // Renaming the shared offline prefab lets later name lookups by brand id find it.
+                // A hidden copy of the offline prefab per brand, renamed so that later name lookups by
+                // brand id find it.
+                _solvedmarker = Instantiate(offlineSolvedMarker);
+                _solvedmarker.SetActive(false);
                 _solvedmarker.name = "solvedmarker_" + brandid;
-                _unSolvedmarker = offlineUnSolvedMarker;
+                _unSolvedmarker = Instantiate(offlineUnSolvedMarker);
+                _unSolvedmarker.SetActive(false);
                 _unSolvedmarker.name = "unsolvedmarker_"+brandid;
             }
 
@@ -348,9 +351,11 @@ public class MarkerBaseHandler : MonoBehaviour
             }catch(Exception e)
             {
                 Debug.Log("exception cought in marker downloading: "+e.Message);
-                _solvedmarker = offlineSolvedMarker;
+                _solvedmarker = Instantiate(offlineSolvedMarker);
+                _solvedmarker.SetActive(false);
                 _solvedmarker.name = "solvedmarker_" + brandid;
-                _unSolvedmarker = offlineSolvedMarker;
+                _unSolvedmarker = Instantiate(offlineUnSolvedMarker);
+                _unSolvedmarker.SetActive(false);
                 _unSolvedmarker.name = "unsolvedmarker_" + brandid;
 
                 if (_unSolvedmarker.GetComponent<UnsolvedMarker>() != null)
@@ -462,7 +467,7 @@ public class MarkerBaseHandler : MonoBehaviour
         {
             if (markertype == "unsolvedmarker")
             {
-                newMarker = unsolvedbrandmarkers.Find(x => x.name.Contains(brandType)).gameObject;
+                newMarker = (unsolvedbrandmarkers.Find(x => x.name.Contains(brandType)) ?? unSolvedMarker).gameObject;
             }
             else
             {
@@ -524,7 +529,7 @@ public class MarkerBaseHandler : MonoBehaviour
     public void changeMarker(string markerlabel, string markerType)
     {
         print(BraviviaTag + "change marker asset: " + markerlabel);
-        GameObject m = new GameObject();
+        GameObject m = null;
         OnlineMapsMarker3D oldmarker = SearchMarkerInList(markerlabel);
 
         if (markerType == "madhunt")
@@ -668,17 +673,16 @@ public class MarkerBaseHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// The query completes asynchronously, so the returned value is read before the callback can
-    /// set it.
+    /// The task completes with the answer once the asynchronous query has completed.
     /// </summary>
-    public static bool SearchMarkerInBackpackQuestion(string markerlabel)
+    public static Task<bool> SearchMarkerInBackpackQuestion(string markerlabel)
     {
         print("finding marker in back pack: " + markerlabel);
         FireBaseHandler.LinkToDatabase();
         bool _found = false;
         print("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/questions");
         DatabaseReference reference = FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/questions");
-        reference.GetValueAsync().ContinueWith(task =>
+        return reference.GetValueAsync().ContinueWith(task =>
         {
             print("listening values");
 
@@ -710,9 +714,8 @@ public class MarkerBaseHandler : MonoBehaviour
                     }
                 }
             }
+            return _found;
         });
-
-        return _found;
     }
 
     public static void AddSolvedCluesinProfile(string type)

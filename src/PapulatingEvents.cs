@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -68,7 +69,7 @@ public class PapulatingEvents : MonoBehaviour
         PlayerPrefsManager.SetIsStatic(eh.staticClues.ChildrenCount > 0);
         EventManager.pathToEventInUserId = "users/" + PlayerPrefsManager.GetUserDBId() + "/events";
         FireBaseHandler.LinkToDatabase();
-        FirebaseDatabase.DefaultInstance.GetReference(EventManager.pathToEventInUserId + "/" + eh.eventsId + "/userinfo").GetValueAsync().ContinueWith(task =>
+        FirebaseDatabase.DefaultInstance.GetReference(EventManager.pathToEventInUserId + "/" + eh.eventsId + "/userinfo").GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (!task.IsFaulted && task.Result.Value == null)
             {

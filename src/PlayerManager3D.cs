@@ -97,7 +97,7 @@ public class PlayerManager3D : MonoBehaviour
 
     private void OnCompassChanged(float f)
     {
-        var delta = Mathf.Abs(f - currentDirection);
+        var delta = Mathf.Abs(f - 180 - currentDirection);
         if (delta >= COMPASS_CHANGE_THRESHOLD)
         {
             var targetTransform = locationMarker.transform;

@@ -32,9 +32,9 @@ public class UIImageAlphaChange : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, 1f);
         if (GetComponent<Image>() != null)
         {
+            GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, 1f);
             init_alpha_value = GetComponent<Image>().color.a;
             c1 = GetComponent<Image>().color;
         }
@@ -78,7 +78,7 @@ public class UIImageAlphaChange : MonoBehaviour
 
     private void OnMouseUp()
     {
-        if (alphaControl == Alpha_control.onclick_on)
+        if (alphaControl == Alpha_control.onclick_on && delay == 0)
             LeanTween.alpha(gameObject, alpha_value, alpha_time);
         else if (alphaControl == Alpha_control.onclick_on)
             LeanTween.alpha(gameObject, alpha_value, alpha_time).setDelay(delay);

@@ -29,6 +29,11 @@ public static class LeanTween
         return new LTDescr();
     }
 
+    // A tween lands at once, so none is left running to stop.
+    public static void cancel(GameObject gameObject)
+    {
+    }
+
     public static LTDescr moveLocalY(GameObject gameObject, float to, float time)
     {
         Vector3 p = gameObject.transform.localPosition;
