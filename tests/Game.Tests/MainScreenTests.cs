@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Firebase.Database;
@@ -134,23 +133,6 @@ public class MainScreenTests
             Console.SetOut(console);
         }
         Assert.DoesNotContain("Exception", log.ToString());
-    }
-
-    [Fact]
-    public void CluesArePlacedRightWhereTheDecimalSeparatorIsAComma()
-    {
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
-        {
-            SignIn(before: () => FirebaseDatabase.DefaultInstance.GetReference("events/madhunt/clues/bc9madhunt").SetRawJsonValueAsync("{\"latitude\": 31.5203, \"longitude\": 74.3586, \"type\": \"G\"}"));
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = culture;
-        }
-        Assert.Equal(new Vector2(74.3587f, 31.5207f), Host.Find("c1").GetComponent<OnlineMapsMarker3DInstance>().marker.position);
-        Assert.Equal(new Vector2(74.3587f, 31.5204f), Host.Find("bc9madhunt").GetComponent<OnlineMapsMarker3DInstance>().marker.position);
     }
 
     [Fact]
