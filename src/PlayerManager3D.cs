@@ -97,7 +97,7 @@ public class PlayerManager3D : MonoBehaviour
 
     private void OnCompassChanged(float f)
     {
-        var delta = Mathf.Abs(f - currentDirection);
+        var delta = Mathf.Abs(f - 180 - currentDirection);
         if (delta >= COMPASS_CHANGE_THRESHOLD)
         {
             var targetTransform = locationMarker.transform;
@@ -125,6 +125,7 @@ public class PlayerManager3D : MonoBehaviour
                 {
                     control.RemoveMarker3D(locationMarker);
                     locationMarker = control.AddMarker3D(position, move);
+                    locationMarker.scale = zoomConst;
                     locationMarker.label = MOVE;
                 }
                 else
@@ -138,6 +139,7 @@ public class PlayerManager3D : MonoBehaviour
                 {
                     control.RemoveMarker3D(locationMarker);
                     locationMarker = control.AddMarker3D(position, idle);
+                    locationMarker.scale = zoomConst;
                     locationMarker.label = IDLE;
                 }
             }
