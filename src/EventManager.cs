@@ -92,11 +92,12 @@ public class EventManager : MonoBehaviour
                         Debug.Log(BraviviaTag + "Image Download Error: " + e.Message);
                         // If no sprite can be built from the download, the default event texture
                         // is used instead.
-                        temps = PapulatingEvents._eventTexture;
+                        temps = Instantiate(PapulatingEvents._eventTexture);
                     }
                     // Each sprite is named with its event id so it can be tied back to its event.
                     temps.name = eh.eventsId;
                     eventImage.Add(temps);
+                    www.Dispose();
                 }
             }
             // This is set only when the event list is non-empty.

@@ -206,7 +206,7 @@ public class UserProfileManager : MonoBehaviour
         if(userImageURL.Length>0){
         UnityWebRequest www = UnityWebRequestTexture.GetTexture(userImageURL);
         yield return www.Send();
-        if (www.isNetworkError)
+        if (www.isNetworkError || www.isHttpError)
         {
             Debug.Log(www.error);
         }
@@ -220,6 +220,7 @@ public class UserProfileManager : MonoBehaviour
             leaderboardPic.sprite = profileImgSprite;
             profilePicPanel.sprite = profileImgSprite;
         }
+        www.Dispose();
         }
 }
     private  void ListenToProfile()

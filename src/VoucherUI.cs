@@ -200,7 +200,7 @@ public class VoucherUI : MonoBehaviour
                     if (www.isNetworkError)
                     {
                         Debug.Log(www.error);
-                        temps = _tempVoucher;
+                        temps = Instantiate(_tempVoucher);
                     }
                     else
                     {
@@ -214,7 +214,7 @@ public class VoucherUI : MonoBehaviour
                         catch (Exception e)
                         {
                             Debug.Log(e.Message + v.vocherImageUrl);
-                            temps = _tempVoucher;
+                            temps = Instantiate(_tempVoucher);
                         }
                     }
                     temps.name = v.voucherName + "_im";
@@ -227,7 +227,7 @@ public class VoucherUI : MonoBehaviour
                     if (uw.isNetworkError)
                     {
                         Debug.Log(uw.error);
-                        temps = _tempVoucher;
+                        temps = Instantiate(_tempVoucher);
                     }
                     else
                     {
@@ -239,7 +239,7 @@ public class VoucherUI : MonoBehaviour
 
                         catch (Exception)
                         {
-                            temps = _tempVoucher;
+                            temps = Instantiate(_tempVoucher);
                         }
                     }
                     temps.name = v.voucherName + "_qr";
@@ -277,7 +277,7 @@ public class VoucherUI : MonoBehaviour
                         catch (Exception e)
                         {
                             Debug.Log(BraviviaTag+"Image Download Error: " + e.Message);
-                            temps = _tempVoucher;
+                            temps = Instantiate(_tempVoucher);
                         }
 
                         temps.name = v.voucherName + "_im";

@@ -310,6 +310,7 @@ namespace UnityEngine
 
         internal static T Clone<T>(T original, bool place, Vector3 position, Quaternion rotation) where T : Object
         {
+            if (original is Sprite) return (T)(Object)new Sprite { name = original.name + "(Clone)" };
             GameObject source = original as GameObject ?? (original as Component)?.m_GameObject;
             if ((object)source == null || source.m_Destroyed) throw new ArgumentException("The Object you want to instantiate is null or not a GameObject/Component.");
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);

@@ -5,7 +5,7 @@ using System.IO;
 namespace UnityEngine
 {
     /// <summary>Loads at construction; `yield return www` resumes next frame.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -21,6 +21,8 @@ namespace UnityEngine
 
         public string text { get; }
         public Texture2D texture { get; }
+
+        public void Dispose() { }
     }
 
     static class LocalFile
@@ -39,7 +41,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         readonly string url;
 
@@ -51,6 +53,7 @@ namespace UnityEngine.Networking
 
         public DownloadHandler downloadHandler { get; }
         public bool isNetworkError { get; private set; }
+        public bool isHttpError => false;              // a local file has no HTTP status
         public string error { get; private set; }
 
         /// <summary>Does the request; yield the result to resume next frame.</summary>
@@ -68,6 +71,8 @@ namespace UnityEngine.Networking
             }
             return new AsyncOperation();
         }
+
+        public void Dispose() { }
     }
 
     public static class UnityWebRequestTexture
