@@ -29,7 +29,6 @@ namespace Firebase.Unity.Editor
     }
 }
 
-
 namespace Firebase.Extensions
 {
     public static class TaskExtension
