@@ -18,7 +18,6 @@ public class ARHandler {
 	/// </summary>
 	public void GetARCoinCounter() {
         FireBaseHandler.LinkToDatabase();
-        DatabaseReference myRef = FirebaseDatabase.DefaultInstance.RootReference;
         FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/ARcoins")
             .GetValueAsync().ContinueWithOnMainThread(task => {
                 if (task.IsFaulted) {

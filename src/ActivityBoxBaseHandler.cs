@@ -23,7 +23,7 @@ public class ActivityBoxBaseHandler : MonoBehaviour {
         // over.
         getQuestionInt = 0;
         _endQuestion = false;
-        Firebase.Unity.Editor.FirebaseEditorExtensions.SetEditorDatabaseUrl(FirebaseApp.DefaultInstance,FireBaseHandler.fireBaseDBUrl);
+        FirebaseEditorExtensions.SetEditorDatabaseUrl(FirebaseApp.DefaultInstance,FireBaseHandler.fireBaseDBUrl);
         uiHelper = (UIHelper)FindObjectOfType(typeof(UIHelper));
     }
 	
@@ -88,7 +88,6 @@ public class ActivityBoxBaseHandler : MonoBehaviour {
         DatabaseReference DbReferencequest = FirebaseDatabase.DefaultInstance.RootReference;
         DbReferencequest.Child("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/questionUpdated").SetValueAsync(false);
         FirebaseEditorExtensions.SetEditorDatabaseUrl(FirebaseApp.DefaultInstance, FireBaseHandler.fireBaseDBUrl);
-        DatabaseReference DbReference = FirebaseDatabase.DefaultInstance.RootReference;
         FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/availableQuestionObject")
             .GetValueAsync().ContinueWithOnMainThread(task =>
             {
@@ -118,7 +117,7 @@ public class ActivityBoxBaseHandler : MonoBehaviour {
                         // the last one read wins.
                         foreach (DataSnapshot childSnapshot in snapshot.Children)
                         {
-                            QuestionManager.currentQuestionId = childSnapshot.Key.ToString();
+                            QuestionManager.currentQuestionId = childSnapshot.Key;
                             QuestionManager.mqId = QuestionManager.currentQuestionId;
                             // "default" is the placeholder: another lookup is started and the
                             // placeholder question is recorded in the backpack and task queue.

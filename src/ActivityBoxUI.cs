@@ -177,7 +177,7 @@ public class ActivityBoxUI : MonoBehaviour
                         MapHandler.UpdateStatus();
                         SendingLocationToFireBase._isPann = false;    
                         print("write data: " + EventManager.eventId + "team id " + PlayerPrefsManager.GetTeamId() + "Team static: " + PlayerPrefsManager.GetIsStatic() + " " + PlayerPrefs.GetString("isStatic"));
-                        SendingLocationToFireBase sltfs3 = new SendingLocationToFireBase(EventManager.eventId, Convert.ToDouble(LocationManager.currentLatLong.y), Convert.ToDouble(LocationManager.currentLatLong.x), 500, "todo", PlayerPrefsManager.GetUserDBId(), PlayerPrefsManager.GetTeamId(), PlayerPrefsManager.GetIsStatic(),System.DateTime.Now.ToString ("yyyy'-'MM'-'dd'T'HH':'mm':'ss"),SendingLocationToFireBase._isPann);
+                        SendingLocationToFireBase sltfs3 = new SendingLocationToFireBase(EventManager.eventId, LocationManager.currentLatLong.y, LocationManager.currentLatLong.x, 500, "todo", PlayerPrefsManager.GetUserDBId(), PlayerPrefsManager.GetTeamId(), PlayerPrefsManager.GetIsStatic(),System.DateTime.Now.ToString ("yyyy'-'MM'-'dd'T'HH':'mm':'ss"),SendingLocationToFireBase._isPann);
                         sltfs3.WriteLoc();   
 
                     }
@@ -373,7 +373,7 @@ public class ActivityBoxUI : MonoBehaviour
         // The third comma-separated field of the AR label must parse as an int, or int.Parse
         // throws.
         ARManager.arActivityScore = int.Parse(ArMarkerHandler._ARmarkerLabel.Split(',')[2]);
-        SceneManager.LoadScene(ArMarkerHandler._ARmarkerLabel.Split('-')[0].ToString());
+        SceneManager.LoadScene(ArMarkerHandler._ARmarkerLabel.Split('-')[0]);
     }
     /////////ACTIVITY SHARING METHOD
 
@@ -410,7 +410,7 @@ public class ActivityBoxUI : MonoBehaviour
         {
             File.Delete(screenShotPath);
         }
-        UnityEngine.ScreenCapture.CaptureScreenshot("screenshot.png");
+        ScreenCapture.CaptureScreenshot("screenshot.png");
         int width = Screen.width;
         int height = Screen.height;
         Destroy(MediaActivityManager.fbShareImage);

@@ -15,7 +15,6 @@ public class CheckingEmptyNode : MonoBehaviour
     {
 
         FireBaseHandler.LinkToDatabase();
-        DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
         FirebaseDatabase.DefaultInstance
                 .GetReference(path)
                 .GetValueAsync().ContinueWithOnMainThread(task =>

@@ -14,7 +14,6 @@ public class CluesHandler {
         // arrives.
         CluesManager.solvedCluesStoreHash.Clear();
         FirebaseEditorExtensions.SetEditorDatabaseUrl(Firebase.FirebaseApp.DefaultInstance, FireBaseHandler.fireBaseDBUrl);
-        DatabaseReference DbReference = FirebaseDatabase.DefaultInstance.RootReference;
         FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/solvedClues/" + EventManager.eventId)
             .GetValueAsync().ContinueWith(task => {
                 if (task.IsFaulted) {
@@ -26,7 +25,7 @@ public class CluesHandler {
                         foreach (DataSnapshot subChild in childSnapshot.Children) {
                             // Each entry is "clueKey,parentKey", one per grandchild, so the same
                             // clue under two parents counts twice.
-                            CluesManager.solvedCluesStoreHash.Add(subChild.Key.ToString() + ',' + childSnapshot.Key.ToString());
+                            CluesManager.solvedCluesStoreHash.Add(subChild.Key + ',' + childSnapshot.Key);
                         }
                     }
                     CluesManager._isSolvedClues = true;
@@ -67,11 +66,11 @@ public class CluesHandler {
         }
 
         // Shared static, so it always holds the key of the clue processed last.
-        MarkerManager.markerdbId = cluesSnapshot.Key.ToString();
+        MarkerManager.markerdbId = cluesSnapshot.Key;
 		
         if (type == "AR") {
             // AR info is "target-activity,key,points", for example "cup-quiz,k1,10".
-            markerInformation = cluesSnapshot.Child("target").Value.ToString() + "-" + cluesSnapshot.Child("information/activity").Value.ToString() + "," + cluesSnapshot.Key.ToString() + "," + cluesSnapshot.Child("information/points").Value.ToString();
+            markerInformation = cluesSnapshot.Child("target").Value.ToString() + "-" + cluesSnapshot.Child("information/activity").Value.ToString() + "," + cluesSnapshot.Key + "," + cluesSnapshot.Child("information/points").Value.ToString();
              UnityEngine.Debug.Log("In type AR condition");
         }
         else if (type == "M") {
@@ -105,7 +104,7 @@ public class CluesHandler {
         }
         else
         {
-            UnityEngine.Debug.Log("clue already exist: " + cluesSnapshot.Key.ToString());
+            UnityEngine.Debug.Log("clue already exist: " + cluesSnapshot.Key);
         }
             UnityEngine.Debug.Log("Graph  counter: " + CluesManager.cluesGraph.count);
 

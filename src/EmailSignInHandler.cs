@@ -92,7 +92,7 @@ public class EmailSignInHandler : SignInBaseHandler
             if (PlayerPrefsManager.GetUserLoginStatus(PlayerPrefsManager.GetUserAuthId()) == 0)
             {
                 Debug.Log(BraviviaTag + "in db user creation 1" + PlayerPrefsManager.GetUserAuthId());
-                Debug.Log(BraviviaTag + "in db user creation 1" + newUser.Email.ToString());
+                Debug.Log(BraviviaTag + "in db user creation 1" + newUser.Email);
                 string userName;
                 if (storedAuthId == newUser.UserId)
                 {
@@ -102,7 +102,7 @@ public class EmailSignInHandler : SignInBaseHandler
                 {
                     userName = "Buddy!";
                 }
-                userStatusAndInit(userName, PlayerPrefsManager.GetUserAuthId(), newUser.Email.ToString(), string.Empty, UserProfileHandler.profileFireBaseId);
+                userStatusAndInit(userName, PlayerPrefsManager.GetUserAuthId(), newUser.Email, string.Empty, UserProfileHandler.profileFireBaseId);
                 Debug.Log(BraviviaTag + "in db user creation");
             }
 

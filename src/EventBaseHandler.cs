@@ -56,8 +56,6 @@ public class EventBaseHandler {
     public void GetEvents() {
         UnityEngine.Debug.Log("inside getting event");
         FireBaseHandler.LinkToDatabase();
-        DownloadImage downloadImage = new DownloadImage();
-
         FirebaseDatabase.DefaultInstance.GetReference("events").GetValueAsync().ContinueWithOnMainThread(task => {
             if (task.IsFaulted) {
                 UnityEngine.Debug.Log(BraviviaTag + "Error: " + task.Exception);
@@ -67,14 +65,13 @@ public class EventBaseHandler {
                 // An empty or missing events node leaves the old list and the download flags
                 // unchanged.
                 if (snapshot != null && snapshot.ChildrenCount > 0) {
-                    DataSnapshot eventSnapshot = snapshot;
                     // Cleared only once data is present, so a failed read keeps the previous list.
                     EventManager.eventList.Clear();
-                    foreach (DataSnapshot storeName in eventSnapshot.Children) {
+                    foreach (DataSnapshot storeName in snapshot.Children) {
                         // An event missing any of the text fields throws and is left out; the rest
                         // still load.
                         try {
-                            EventManager.eventList.Add(new EventBaseHandler(storeName.Child("name").Value.ToString(), storeName.Key.ToString(), storeName.Child("name").Value.ToString(), storeName.Child("shortDescription").Value.ToString(),
+                            EventManager.eventList.Add(new EventBaseHandler(storeName.Child("name").Value.ToString(), storeName.Key, storeName.Child("name").Value.ToString(), storeName.Child("shortDescription").Value.ToString(),
                             storeName.Child("longDescription").Value.ToString(), storeName.Child("image").Value.ToString(), storeName.Child("isHUNT").Value.ToString(), storeName.Child("isOTP").Value.ToString(),
                             storeName.Child("isTeam").Value.ToString(), storeName.Child("endDate").Value.ToString(), storeName.Child("promocode").Value.ToString(), storeName.Child("geoTag"), storeName.Child("staticClues"),
                             storeName.Child("startdate").Value.ToString(), storeName.Child("subevents"), storeName.Child("country").Value.ToString(), storeName.Child("isPromo").Value.ToString()));
@@ -97,7 +94,7 @@ public class EventBaseHandler {
     /// </summary>
     private void HandledChildAdded(object sender2, ChildChangedEventArgs e2) {
         try {
-            EventManager.eventList.Add(new EventBaseHandler(e2.Snapshot.Child("name").Value.ToString(), e2.Snapshot.Key.ToString(), e2.Snapshot.Child("name").Value.ToString(), e2.Snapshot.Child("shortDescription").Value.ToString(), e2.Snapshot.Child("longDescription").Value.ToString(),
+            EventManager.eventList.Add(new EventBaseHandler(e2.Snapshot.Child("name").Value.ToString(), e2.Snapshot.Key, e2.Snapshot.Child("name").Value.ToString(), e2.Snapshot.Child("shortDescription").Value.ToString(), e2.Snapshot.Child("longDescription").Value.ToString(),
                     e2.Snapshot.Child("image").Value.ToString(), e2.Snapshot.Child("isHUNT").Value.ToString(), e2.Snapshot.Child("isOTP").Value.ToString(), e2.Snapshot.Child("isTeam").Value.ToString(), e2.Snapshot.Child("endDate").Value.ToString(), e2.Snapshot.Child("promocode").Value.ToString(),
                     e2.Snapshot.Child("geoTag"), e2.Snapshot.Child("staticClues"), e2.Snapshot.Child("startdate").Value.ToString(), e2.Snapshot.Child("subevents"),
                     e2.Snapshot.Child("country").Value.ToString(), e2.Snapshot.Child("isPromo").Value.ToString()));

@@ -26,7 +26,7 @@ using Firebase.Database;
 
 	public override void WriteNewUser()
 	{
-		Firebase.Database.DatabaseReference DbReference = FirebaseDatabase.DefaultInstance.RootReference;
+		DatabaseReference DbReference = FirebaseDatabase.DefaultInstance.RootReference;
 		EventIDEventInfo eventInformationObject = new EventIDEventInfo (name, description, startDate,endDate, isPromo);
 		string json = JsonUtility.ToJson (eventInformationObject);
 		// The new key is kept so EventIDUserInfo can write its userinfo under the same event

@@ -79,7 +79,7 @@ public class FaceBookAPIManager : MonoBehaviour
             FireBaseHandler.LinkToDatabase();
             // The Facebook user id is stored both in the database profile under fbid and locally.
             // The friends query later reads the local copy.
-            Firebase.Database.FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/fbid").SetValueAsync(aToken.UserId);
+            FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/fbid").SetValueAsync(aToken.UserId);
             PlayerPrefsManager.SetFbToken(aToken.UserId);
             Debug.Log(aToken.UserId);
             // Print current access token's granted permissions
@@ -122,7 +122,7 @@ public class FaceBookAPIManager : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
             Debug.Log("waiting for login");
         }
-        FB.Mobile.AppInvite(new Uri("https://fb.me/APP_LINK_ID")); ;
+        FB.Mobile.AppInvite(new Uri("https://fb.me/APP_LINK_ID"));
     }
  
     public void GetFriendsFB()

@@ -44,7 +44,7 @@ public class GettingCoutryCode : MonoBehaviour
         var cc = JSON.Parse(result);
         for (var i = 0; i < cc.Count; i++)
         {
-            countryNameCode.Add(new CountryCode(cc[i]["name"].Value.ToString(), cc[i]["dial_code"].Value.ToString()));
+            countryNameCode.Add(new CountryCode(cc[i]["name"].Value, cc[i]["dial_code"].Value));
         }
 
         SignUpManager._isCompletedCountryCode = true;

@@ -14,7 +14,7 @@ public class KeepPlace : MonoBehaviour
     {
         // Copies the target's world pose every frame, so this object follows it without being
         // parented.
-        gameObject.GetComponent<Transform>().transform.position = pos.transform.position;
-        gameObject.GetComponent<Transform>().transform.rotation = pos.transform.rotation;
+        transform.position = pos.transform.position;
+        transform.rotation = pos.transform.rotation;
     }
 }

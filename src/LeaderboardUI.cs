@@ -92,7 +92,7 @@ public class LeaderboardUI : MonoBehaviour
     /// </summary>
     public static void GenerateLeaderBoard()
     {
-        GameObject _leaderboard = Instantiate(_leaderboardEventObject.gameObject, _leaderboardEventObject.transform.position, Quaternion.identity) as GameObject;
+        GameObject _leaderboard = Instantiate(_leaderboardEventObject.gameObject, _leaderboardEventObject.transform.position, Quaternion.identity);
         _leaderboard.transform.SetParent(_leaderboardEventObject.transform.parent, false);
         _leaderboard.transform.Find("Heading").GetComponent<Text>().text = LeaderBoard.rank;
         _leaderboard.transform.Find("name").GetComponent<Text>().text = LeaderBoard.uname;
@@ -106,7 +106,7 @@ public class LeaderboardUI : MonoBehaviour
     {
         // Places the global row at the event template's position. SetParent with false keeps the
         // local values, so the layout group sets the final place.
-        GameObject _leaderboard = Instantiate(_leaderboardGlobalObject.gameObject, _leaderboardEventObject.transform.position, Quaternion.identity) as GameObject;
+        GameObject _leaderboard = Instantiate(_leaderboardGlobalObject.gameObject, _leaderboardEventObject.transform.position, Quaternion.identity);
         _leaderboard.transform.SetParent(_leaderboardGlobalObject.transform.parent, false);
         _leaderboard.transform.Find("Heading").GetComponent<Text>().text = LeaderBoard.rank;
         _leaderboard.transform.Find("name").GetComponent<Text>().text = LeaderBoard.uname;
@@ -120,7 +120,7 @@ public class LeaderboardUI : MonoBehaviour
     private static int rankIntF = 1;
     public static void GenerateLeaderBoardfrineds()
     {
-        GameObject _leaderboard = Instantiate(_leaderboardfriendsObject.gameObject, _leaderboardfriendsObject.transform.position, Quaternion.identity) as GameObject;
+        GameObject _leaderboard = Instantiate(_leaderboardfriendsObject.gameObject, _leaderboardfriendsObject.transform.position, Quaternion.identity);
         _leaderboard.transform.SetParent(_leaderboardfriendsObject.transform.parent, false);
         _leaderboard.transform.Find("Heading").GetComponent<Text>().text = rankIntF + "";
         _leaderboard.transform.Find("name").GetComponent<Text>().text = LeaderBoard.uname;

@@ -121,7 +121,7 @@ public class MarkerBaseHandler : MonoBehaviour
                             {
                                 // Each entry is packed as "url,key" and split again below, so a
                                 // comma inside the URL would shift the key.
-                                localUri.Add(item.Value.ToString() + "," + item.Key.ToString());
+                                localUri.Add(item.Value.ToString() + "," + item.Key);
                             }
                         }
                     }
@@ -146,7 +146,7 @@ public class MarkerBaseHandler : MonoBehaviour
         foreach (var _url in localUri)
         {
             // Waits for each load so that brand lists fill in URL order.
-            yield return StartCoroutine(loadb(_url.Split(',')[0].ToString(), "brand", _url.Split(',')[1].ToString()));
+            yield return StartCoroutine(loadb(_url.Split(',')[0], "brand", _url.Split(',')[1]));
         }
 
         _isURlGet = false;
@@ -507,8 +507,7 @@ public class MarkerBaseHandler : MonoBehaviour
     {
         if (markerBundles != null)
         {
-            GameObject markerResource = markerBundles.LoadAsset(markerType) as GameObject;
-            return markerResource;
+            return markerBundles.LoadAsset(markerType) as GameObject;
         }
         else
         {
@@ -574,7 +573,7 @@ public class MarkerBaseHandler : MonoBehaviour
         Debug.Log("Get Nearest Marker Key: " + GraphSearch.Node.GoalCriteria);
         Debug.Log("total nodes in the graph: " + CluesManager.cluesGraph.count+" lat long: "+Input.location.lastData.latitude+" "+Input.location.lastData.longitude);
         AStar.AStar search = new AStar.AStar(CluesManager.cluesGraph.Start, new GraphSearch.Node(Input.location.lastData.latitude, Input.location.lastData.longitude, true, String.Empty, String.Empty));
-        AStar.State state = search.Run();
+        search.Run();
         MarkerBaseHandler.Print(search.GetPath());
         double _latitude = 0;
         double _longitude = 0;
@@ -586,7 +585,7 @@ public class MarkerBaseHandler : MonoBehaviour
         foreach (var node in search.GetPath())
         {
             count++;
-            GraphSearch.Node markeerPos = ((GraphSearch.Node)node);
+            GraphSearch.Node markeerPos = (GraphSearch.Node)node;
             dist = Utility.distFrom(markeerPos.Lat, markeerPos.Lng, Input.location.lastData.latitude, Input.location.lastData.longitude);
             Debug.Log("merker key 1: "+ markeerPos.NodeKey + " - " +dist+" last min distance: "+minDist+", containg key "+ QuestionManager.solvedCluesHash.Contains(markeerPos.NodeKey));
             if (dist < minDist && !QuestionManager.solvedCluesHash.Contains(markeerPos.NodeKey))
@@ -598,7 +597,6 @@ public class MarkerBaseHandler : MonoBehaviour
             }
             else
             {
-                minDist = minDist;
                 Debug.Log("old minimum: " + minDist);
             }
         }
@@ -629,14 +627,10 @@ public class MarkerBaseHandler : MonoBehaviour
         double _Longitude;
 
         currentMarker.GetPosition(out _Latitude, out _Longitude);
-        Vector2 _markerPos = new Vector2((float)_Latitude, (float)_Longitude);
-
 
         // Longitude is passed first here while the player's latitude is passed first.
         double dist = Utility.distFrom(_Longitude, _Latitude, Input.location.lastData.latitude, Input.location.lastData.longitude);
-        float accuracy = (float)dist;
-
-        return (accuracy);
+        return (float)dist;
 
     }
 
@@ -645,7 +639,7 @@ public class MarkerBaseHandler : MonoBehaviour
         int i = 0;
         foreach (var node in path)
         {
-            GraphSearch.Node markeerPos = ((GraphSearch.Node)node);
+            GraphSearch.Node markeerPos = (GraphSearch.Node)node;
             Debug.Log("from search graph " + i + ":" + markeerPos.Lat + " , " + markeerPos.Lng);
             i++;
         }

@@ -34,7 +34,7 @@ public class MediaActivityManager : MonoBehaviour
         activityText3.text = mquestionText.Split(',')[1];
         activityText4.text = mquestionText.Split(',')[1];
         mediaQuestionId = mquestionText.Split(',')[0];
-        string en = eventName2.text = eventName1.text = EventManager.eventName;
+        eventName2.text = eventName1.text = EventManager.eventName;
         currentScore.text = "+" + mquestionText.Split(',')[2];
         scoreOnSharePage.text = "+" + mquestionText.Split(',')[2];
 

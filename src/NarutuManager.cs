@@ -127,7 +127,7 @@ public class NarutuManager : MonoBehaviour
         // The real figure needs more than 4 objects, so the first round of 3 holds only decoys.
         if (randomPosition == countN && totalObjects > 4)
         {
-            GameObject obj = Instantiate(nObjectReal, t.transform.position, t.transform.localRotation) as GameObject;
+            GameObject obj = Instantiate(nObjectReal, t.transform.position, t.transform.localRotation);
             obj.transform.SetParent(this.transform);
 
             // Passing true includes inactive children, so renderers and colliders disabled in the
@@ -147,7 +147,7 @@ public class NarutuManager : MonoBehaviour
 
         else
         {
-            GameObject obj = Instantiate(nObjectFake, t.transform.position, t.transform.localRotation) as GameObject;
+            GameObject obj = Instantiate(nObjectFake, t.transform.position, t.transform.localRotation);
             obj.transform.SetParent(this.transform);
 
             Renderer[] pRenderers = obj.GetComponentsInChildren<SkinnedMeshRenderer>(true);

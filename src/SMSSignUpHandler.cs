@@ -101,7 +101,7 @@ public class SMSSignUpHandler : SignUpHandler
                 userName = "Buddy!";
             }
             userStatusAndInit(userName, PlayerPrefsManager.GetUserAuthId(),
-                                         newUser.Email.ToString(),
+                                         newUser.Email,
                                             string.Empty, UserProfileHandler.profileFireBaseId, newUser.PhoneNumber);
             
         });
@@ -131,7 +131,6 @@ public class SMSSignUpHandler : SignUpHandler
 
         //need to hard code the second time ..
         FirebaseApp.DefaultInstance.SetEditorDatabaseUrl("https://sample-db.example/");
-        DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
 
         FirebaseDatabase.DefaultInstance
 .GetReference("users").GetValueAsync().ContinueWithOnMainThread(task =>

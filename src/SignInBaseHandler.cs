@@ -45,7 +45,6 @@ public class SignInBaseHandler : MonoBehaviour
         // The login flag is keyed by the stored auth id, not by the userAuth argument.
         PlayerPrefsManager.SetUserLoginStatus(PlayerPrefsManager.GetUserAuthId(), 1);
         FirebaseApp.DefaultInstance.SetEditorDatabaseUrl("https://YOUR-PROJECT-ID.firebaseio.com/");
-        DatabaseReference rootReference = FirebaseDatabase.DefaultInstance.RootReference;
         // This reads the whole "users" node just to check if one child exists.
         FirebaseDatabase.DefaultInstance.GetReference("users").GetValueAsync().ContinueWithOnMainThread(task =>
         {

@@ -34,7 +34,5 @@ class UserAuthticationId : UserProfileHandler
     {
         //linking to db
         LinkToDb();
-        DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
-        
     }
 }

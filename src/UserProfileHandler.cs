@@ -37,7 +37,6 @@ public class UserProfileHandler : MonoBehaviour
     {
         //Set the authenticated (or null) db reference:
         FirebaseApp.DefaultInstance.SetEditorDatabaseUrl("https://sample-db.example/");
-        DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
     }
 
     /*

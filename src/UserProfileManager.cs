@@ -147,8 +147,6 @@ public class UserProfileManager : MonoBehaviour
     private void GetUserProfile()
     {
         FireBaseHandler.LinkToDatabase();
-        DatabaseReference root =
-            FirebaseDatabase.DefaultInstance.RootReference;
         Debug.Log(BraviviaTag+"get using profile: users/" + PlayerPrefsManager.GetUserDBId());
 
         // The try only covers starting the request. Exceptions inside the continuation,
@@ -226,8 +224,6 @@ public class UserProfileManager : MonoBehaviour
     private  void ListenToProfile()
     {
 
-        DatabaseReference root = FirebaseDatabase.DefaultInstance.RootReference;
-
          // Adds a handler that OnDestroy removes. Reads "uname" here, while
          // GetUserProfile reads "name"; UpdateUserProfile writes both with the same value.
          (profileReference = FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile"))
@@ -257,8 +253,6 @@ public class UserProfileManager : MonoBehaviour
     }
     public static  void ListenToPerEventInfo()
     {
-        DatabaseReference root =
-            FirebaseDatabase.DefaultInstance.RootReference;
             print("user event id for getting  ----- :" +"users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/userinfo");
              // Despite its name, this is a one-time read, not a listener. It reads the event given
              // by EventManager.eventId when called.
@@ -290,9 +284,7 @@ public class UserProfileManager : MonoBehaviour
     public static void UpdatingUserPoints(){
         
          FireBaseHandler.LinkToDatabase();
-            DatabaseReference root =
-            FirebaseDatabase.DefaultInstance.RootReference;
-            print($"Bravivia: UserProfileManager:\tuser points: -- "+userEventPoints);
+            print("Bravivia: UserProfileManager:\tuser points: -- "+userEventPoints);
             userEventPoints += QuestionManager.mqPoints;
             userPoints += QuestionManager.mqPoints;
             print("user points: -- "+userPoints);
@@ -304,8 +296,6 @@ public class UserProfileManager : MonoBehaviour
     {
         try {
             FireBaseHandler.LinkToDatabase();
-            DatabaseReference root =
-            FirebaseDatabase.DefaultInstance.RootReference;
             Debug.Log(BraviviaTag + "user id: " + PlayerPrefsManager.GetUserDBId());
            
             
@@ -336,8 +326,6 @@ public class UserProfileManager : MonoBehaviour
         try
         {
             FireBaseHandler.LinkToDatabase();
-            DatabaseReference root =
-            FirebaseDatabase.DefaultInstance.RootReference;
             
                 FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/name").SetValueAsync(userName);
                 FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/uname").SetValueAsync(userName);
@@ -360,14 +348,12 @@ public class UserProfileManager : MonoBehaviour
         try
         {
             FireBaseHandler.LinkToDatabase();
-            DatabaseReference root =
-            FirebaseDatabase.DefaultInstance.RootReference;
             Debug.Log(BraviviaTag+"tagging: users/" + PlayerPrefsManager.GetUserDBId() + "/profile");
                 // Throws if userVector is null. Each entry is stored twice: as raw tag counts and
                 // as a vector scaled by 0.25, so a count of 4 is stored as 1.
                 for (int i = 0; i < userVector.Length; i++)
                 {
-                    Debug.Log($"Bravivia: UserProfileManager:\tusers/" + PlayerPrefsManager.GetUserDBId() + "/profile/tagsoccurrences/" + i);
+                    Debug.Log("Bravivia: UserProfileManager:\tusers/" + PlayerPrefsManager.GetUserDBId() + "/profile/tagsoccurrences/" + i);
                     FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/tagsoccurrences/" + i).SetValueAsync(userVector[i]);
                     FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile/userVector/" + i).SetValueAsync(userVector[i] * .25f);
                 }

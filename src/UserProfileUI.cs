@@ -51,7 +51,6 @@ public class UserProfileUI : MonoBehaviour {
                         // One slot per tag tile less one child, so tile names used as indexes must
                         // range from 0 to childCount - 2.
                         UserProfileManager.userVector = new float[taggingTiles.transform.childCount - 1];
-                        UserProfileManager.userVector = new float[taggingTiles.transform.childCount - 1];
                         ActivityBoxManager._openedBox = true;
                         profoleBox.SetActive(true);
                         

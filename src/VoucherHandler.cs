@@ -68,7 +68,6 @@ public class VoucherHandler
         //config the database ( initit the db bro ).
         FireBaseHandler.LinkToDatabase();
 
-        DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
         //checking through the childs that if it has
         FirebaseDatabase.DefaultInstance
         .GetReference("users/" + PlayerPrefsManager.GetUserDBId()+"/events/"+EventManager.eventId+ "/backpack/vouchers/").GetValueAsync().ContinueWith(task =>
@@ -84,11 +83,10 @@ public class VoucherHandler
                 if (snapshot != null && snapshot.ChildrenCount > 0)
                 {
                     //iterating on the vouchers of the backpack
-                    DataSnapshot vocher = snapshot;
                     VoucherManager.vocherlist.Clear();
-                    foreach (DataSnapshot s in vocher.Children)
+                    foreach (DataSnapshot s in snapshot.Children)
                     {
-                        VoucherManager.vocherlist.Add(new VoucherHandler(s.Key.ToString(),
+                        VoucherManager.vocherlist.Add(new VoucherHandler(s.Key,
                             s.Child("couponcode").Value.ToString(),
                             s.Child("description").Value.ToString(),
                             s.Child("image").Value.ToString(),
@@ -115,7 +113,6 @@ public class VoucherHandler
         Debug.Log("CheckingForVoucherWin");
         FireBaseHandler.LinkToDatabase();
 
-        DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
         //checking through the childs that if it has
         FirebaseDatabase.DefaultInstance
         .GetReference("users/" + PlayerPrefsManager.GetUserDBId()+"/events/"+EventManager.eventId+ "/backpack/counter/draw").GetValueAsync().ContinueWithOnMainThread(task =>
@@ -133,7 +130,7 @@ public class VoucherHandler
                     string draw = snapshot.Value.ToString();
                     float randomvalue = Random.Range(0f, 1f);
                     Debug.Log("draw value: "+ float.Parse(draw)+ " RandomValue: "+randomvalue);
-                    if ((float.Parse(draw)) > randomvalue || float.Parse(draw)==0)
+                    if (float.Parse(draw) > randomvalue || float.Parse(draw)==0)
                     {
                         VoucherManager.voucherWon = true;
                     }
@@ -152,7 +149,7 @@ public class VoucherHandler
 
     public void GetAllVoucher()
     {
-        if (PlayerPrefsManager.IsVouchersDownloaded() == (int)Vouchers.Download)
+        if (PlayerPrefsManager.IsVouchersDownloaded() == Vouchers.Download)
         {
             Debug.Log("already downloaded");
             VoucherManager._isAllVouchersUpdated = true;
@@ -162,7 +159,6 @@ public class VoucherHandler
         //config the database ( initit the db bro ).
         FireBaseHandler.LinkToDatabase();
 
-        DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
         //checking through the childs that if it has
         Debug.Log("vouchers/voucher/");
         FirebaseDatabase.DefaultInstance
@@ -179,14 +175,13 @@ public class VoucherHandler
                 if (snapshot != null && snapshot.ChildrenCount > 0)
                 {
                     //iterating on all the vouchers
-                    DataSnapshot vocher = snapshot;
                     VoucherManager.allVocherlist.Clear();
-                    foreach (DataSnapshot s in vocher.Children)
+                    foreach (DataSnapshot s in snapshot.Children)
                     {
                         Debug.Log("getting all vouchers"+snapshot.ChildrenCount);
                         try
                         {
-                            VoucherManager.allVocherlist.Add(new VoucherHandler(s.Key.ToString()
+                            VoucherManager.allVocherlist.Add(new VoucherHandler(s.Key
                                 ,
                                 " ",
                                 s.Child("description").Value.ToString(),
@@ -267,7 +262,7 @@ public class VoucherHandler
                         VoucherManager.usedVoucherlist.Clear();
                         foreach (DataSnapshot s in voucherSnapeshot2.Children)
                         {
-                            VoucherManager.usedVoucherlist.Add(new VoucherHandler(s.Key.ToString(),
+                            VoucherManager.usedVoucherlist.Add(new VoucherHandler(s.Key,
                                 s.Child("couponcode").Value.ToString(),
                                 s.Child("description").Value.ToString(),
                                 s.Child("image").Value.ToString(),

@@ -206,7 +206,7 @@ public class VoucherUI : MonoBehaviour
                     {
                         try
                         {
-                            Texture2D tex = ((DownloadHandlerTexture)www.downloadHandler).texture as Texture2D;
+                            Texture2D tex = ((DownloadHandlerTexture)www.downloadHandler).texture;
 
                             temps = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.0f, 0.0f), 100.0f);
                         }
@@ -233,7 +233,7 @@ public class VoucherUI : MonoBehaviour
                     {
                         try
                         {
-                            Texture2D tex = ((DownloadHandlerTexture)uw.downloadHandler).texture as Texture2D;
+                            Texture2D tex = ((DownloadHandlerTexture)uw.downloadHandler).texture;
                             temps = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.0f, 0.0f), 100.0f);
                         }
 

@@ -45,7 +45,7 @@ class WritingUserDataToFireBase:UserProfileHandler
          * taking the current userid from the db
          * and saving in player prefab as playerdb id
          * */
-        profileFireBaseId = (PlayerPrefsManager.GetUserAuthId());
+        profileFireBaseId = PlayerPrefsManager.GetUserAuthId();
         PlayerPrefsManager.SetUserDBId(profileFireBaseId);
           reference.Child("users").Child(profileFireBaseId).SetRawJsonValueAsync(json);
     }

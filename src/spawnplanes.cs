@@ -43,18 +43,15 @@ public class spawnplanes : MonoBehaviour
 
     private void spawn()
     {
-        var positionInst = transform.position;
-
         // A random point in the unit sphere is mirrored into the lower half and then scaled by
         // 1000, e.g. (0.2, 0.5, -0.1) becomes (200, -500, -100).
-        positionInst = Vector3.zero + Random.insideUnitSphere;
+        var positionInst = Random.insideUnitSphere;
         if (positionInst.y > 0) positionInst = new Vector3(positionInst.x, -1 * positionInst.y, positionInst.z);
         positionInst *= 1000;
 
         plane_count += 1;
 
-        Quaternion orientation;
-        orientation = new Quaternion();
+        Quaternion orientation = new Quaternion();
         orientation.eulerAngles = new Vector3(Random.Range(90f, 180f), 90, Random.Range(0f, 0f));
         plane_Inst = Instantiate(spawn_Prefab, positionInst, orientation);
 

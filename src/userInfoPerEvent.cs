@@ -18,13 +18,12 @@ public class userInfoPerEvent {
 
     public void writeUserEventInfo() {
         FireBaseHandler.LinkToDatabase();//linked Database
-        userInfoPerEvent userInfo = new userInfoPerEvent(otp,points, level,dateUpdated);
         DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
 		// Three separate writes, not one atomic update, so a reader can see some fields updated
 		// and others not.
-		reference.Child(EventManager.pathToEventInUserId + "/" + EventManager.eventId + "/userinfo/points").SetValueAsync(userInfo.points);
-		reference.Child(EventManager.pathToEventInUserId + "/" + EventManager.eventId + "/userinfo/level").SetValueAsync(userInfo.level);
-		reference.Child(EventManager.pathToEventInUserId + "/" + EventManager.eventId + "/userinfo/dateUpdat").SetValueAsync(userInfo.dateUpdated);
+		reference.Child(EventManager.pathToEventInUserId + "/" + EventManager.eventId + "/userinfo/points").SetValueAsync(points);
+		reference.Child(EventManager.pathToEventInUserId + "/" + EventManager.eventId + "/userinfo/level").SetValueAsync(level);
+		reference.Child(EventManager.pathToEventInUserId + "/" + EventManager.eventId + "/userinfo/dateUpdat").SetValueAsync(dateUpdated);
 		// The profile total comes from UserProfileManager, not from the points held in this
 		// object.
 		reference.Child ("users/"+PlayerPrefsManager.GetUserDBId()+"/profile/points").SetValueAsync(UserProfileManager.userPoints);
