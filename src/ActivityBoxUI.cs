@@ -177,7 +177,7 @@ public class ActivityBoxUI : MonoBehaviour
                         MapHandler.UpdateStatus();
                         SendingLocationToFireBase._isPann = false;    
                         print("write data: " + EventManager.eventId + "team id " + PlayerPrefsManager.GetTeamId() + "Team static: " + PlayerPrefsManager.GetIsStatic() + " " + PlayerPrefs.GetString("isStatic"));
-                        SendingLocationToFireBase sltfs3 = new SendingLocationToFireBase(EventManager.eventId, LocationManager.currentLatLong.y, LocationManager.currentLatLong.x, 500, "todo", PlayerPrefsManager.GetUserDBId(), PlayerPrefsManager.GetTeamId(), PlayerPrefsManager.GetIsStatic(),System.DateTime.Now.ToString ("yyyy'-'MM'-'dd'T'HH':'mm':'ss"),SendingLocationToFireBase._isPann);
+                        SendingLocationToFireBase sltfs3 = new SendingLocationToFireBase(EventManager.eventId, LocationManager.currentLatLong.y, LocationManager.currentLatLong.x, LocationManager.CLUES_RADIUS, "todo", PlayerPrefsManager.GetUserDBId(), PlayerPrefsManager.GetTeamId(), PlayerPrefsManager.GetIsStatic(),System.DateTime.Now.ToString ("yyyy'-'MM'-'dd'T'HH':'mm':'ss"),SendingLocationToFireBase._isPann);
                         sltfs3.WriteLoc();   
 
                     }

@@ -107,7 +107,7 @@ public class EmailSignInHandler : SignInBaseHandler
             }
 
             SignInManager.SignInPopUpMessage("User signed in successfully");
-            PlayerPrefsManager.savedSession(1);
+            PlayerPrefsManager.savedSession((int)SessionCount.Print1);
             SceneManager.LoadScene("MainApplication");
         });
     }

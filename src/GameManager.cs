@@ -46,9 +46,9 @@ public class GameManager : MonoBehaviour
 
         ActivityBoxManager._openedBox = false;
         // A saved session with tagging set to 1 skips straight to the main scene.
-        if (PlayerPrefsManager.GetSavedSession() == 1)
+        if (PlayerPrefsManager.GetSavedSession() == (int)SessionCount.Print1)
         {
-            if (SceneManager.GetActiveScene().name != "MainApplication" && PlayerPrefsManager.GetTagging() == 1)
+            if (SceneManager.GetActiveScene().name != "MainApplication" && PlayerPrefsManager.GetTagging() == (int)Tagging.Skip)
             {
                 SceneManager.LoadScene("MainApplication");
             }

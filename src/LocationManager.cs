@@ -8,7 +8,7 @@ using UnityEngine;
 public class LocationManager : MonoBehaviour
 {
     private const string BraviviaTag = "Bravivia: LocationManager:\t";
-    private const int CLUES_RADIUS = 500; // m
+    public const int CLUES_RADIUS = 500; // m
 
     public delegate void LocationChanged(Vector2 position);
     public delegate void CompassChanged(float heading);

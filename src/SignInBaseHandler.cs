@@ -43,7 +43,7 @@ public class SignInBaseHandler : MonoBehaviour
         // matches the auth id.
         Debug.Log(BraviviaTag + "inside init method");
         // The login flag is keyed by the stored auth id, not by the userAuth argument.
-        PlayerPrefsManager.SetUserLoginStatus(PlayerPrefsManager.GetUserAuthId(), 1);
+        PlayerPrefsManager.SetUserLoginStatus(PlayerPrefsManager.GetUserAuthId(), (int)UserProfileStatus.Authh);
         FirebaseApp.DefaultInstance.SetEditorDatabaseUrl("https://YOUR-PROJECT-ID.firebaseio.com/");
         // This reads the whole "users" node just to check if one child exists.
         FirebaseDatabase.DefaultInstance.GetReference("users").GetValueAsync().ContinueWithOnMainThread(task =>

@@ -43,7 +43,7 @@ public class UserProfileUI : MonoBehaviour {
                     // Existing tag data means tagging was already done, so the form is skipped.
                     if (snapshot != null && snapshot.ChildrenCount > 0)
                     {
-                        PlayerPrefsManager.SetTagging(1);
+                        PlayerPrefsManager.SetTagging((int)Tagging.Skip);
                         SceneManager.LoadScene("MainApplication");
                     }
                     else
@@ -172,8 +172,8 @@ public class UserProfileUI : MonoBehaviour {
         UserProfileManager.UserTagging();
         taggingBox.SetActive(false);
         taggingWait.SetActive(true);
-        PlayerPrefsManager.SetTagging(1);
-        PlayerPrefsManager.savedSession(1);
+        PlayerPrefsManager.SetTagging((int)Tagging.Skip);
+        PlayerPrefsManager.savedSession((int)SessionCount.Print1);
         Debug.Log(BraviviaTag + "user id after tagging: " + PlayerPrefsManager.GetUserDBId());
         SceneManager.LoadScene("MainApplication");
     }

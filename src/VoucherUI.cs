@@ -299,7 +299,7 @@ public class VoucherUI : MonoBehaviour
             tempVoucherTile.SetActive(true);
         }
         // Marks the download complete so later openings skip it.
-        PlayerPrefsManager.AllVoucherDownloadComplete(1);
+        PlayerPrefsManager.AllVoucherDownloadComplete(Vouchers.Download);
         Invoke("SettingVScrolltoOne", 0.3f);
     }
 
