@@ -85,8 +85,8 @@ public class ActivityBoxBaseHandler : MonoBehaviour {
     /// </summary>
     public void GetCurrentQuestionId()
     {
-        DatabaseReference DbReferencequest = FirebaseDatabase.DefaultInstance.RootReference;
-        DbReferencequest.Child("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/questionUpdated").SetValueAsync(false);
+        DatabaseReference DbReference = FirebaseDatabase.DefaultInstance.RootReference;
+        DbReference.Child("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/questionUpdated").SetValueAsync(false);
         FirebaseEditorExtensions.SetEditorDatabaseUrl(FirebaseApp.DefaultInstance, FireBaseHandler.fireBaseDBUrl);
         FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/events/" + EventManager.eventId + "/backpack/availableQuestionObject")
             .GetValueAsync().ContinueWithOnMainThread(task =>

@@ -21,20 +21,20 @@ public class ActivityBoxUI : MonoBehaviour
     public GameObject answerFields;
     public Animator correctAnswerAnimation;
     static UIHelper uiHelper;
-    static string tempMarkerName;
+    static string markerType;
     public static string cluesId = string.Empty;
 
     int FUZZY_THRESHOLD = 2;
-    string qAN = string.Empty;
+    string questionAnswer = string.Empty;
 
     public GameObject arActivityBox;
 
     static bool isActivityBoxOpened;
-    string QID;
-    string qST;
+    string questionId;
+    string questionString;
 
-    int qAtt;
-    int qPO;
+    int questionAttempts;
+    int questionPoints;
 
     public GameObject activityShareBox;
     public GameObject activitySharePreview;
@@ -78,17 +78,17 @@ public class ActivityBoxUI : MonoBehaviour
                     // part. For example "x_cafe_tracker" gives "cafe", and
                     // "unsolvedmarker_madhunt(Clone)" gives "madhunt". A name with no '_' throws,
                     // and the catch handles it.
-                    tempMarkerName = UnsolvedMarker._markerName.Remove(UnsolvedMarker._markerName.Length - 7).Split('_')[1];//removing tracker or (Clone)
-                    print("brand marker name" + tempMarkerName);
+                    markerType = UnsolvedMarker._markerName.Remove(UnsolvedMarker._markerName.Length - 7).Split('_')[1];//removing tracker or (Clone)
+                    print("brand marker name" + markerType);
 
-                    MapManager.changeMarkerAsset(UnsolvedMarker._markerLabel, tempMarkerName);
+                    MapManager.changeMarkerAsset(UnsolvedMarker._markerLabel, markerType);
 
 
                     // Writes the question as completed using the attempt count, points and texts
                     // cached in Update, so those fields must be filled before a submit.
-                    QuestionManager.WriteQuestioninBackpack(UnsolvedMarker._markerLabel, "completed", true, qAtt, "null", qPO, qST, qAN, QID);
+                    QuestionManager.WriteQuestioninBackpack(UnsolvedMarker._markerLabel, "completed", true, questionAttempts, "null", questionPoints, questionString, questionAnswer, questionId);
                     MarkerManager.solvedClueId = UnsolvedMarker._markerLabel.Split(',')[0];
-                    MarkerBaseHandler.AddSolvedCluesinProfile(tempMarkerName);
+                    MarkerBaseHandler.AddSolvedCluesinProfile(markerType);
                     inf.gameObject.transform.Find("lineimage").GetComponent<Image>().color = new Color(1, 1, 1);
                     UserProfileManager.UpdatingUserPoints();
                     ActivityBoxManager._openedBox = false;
@@ -105,30 +105,30 @@ public class ActivityBoxUI : MonoBehaviour
 
                     // Fills both the activity box and the share preview with the solved question
                     // and its points before closect swaps the panels.
-                    questionText2.text = questionText1.text = qST;
-                    ansText2.text = ansText1.text = "You Won: " + qPO + " points";
-                    sharePoints.text = "" + qPO;
+                    questionText2.text = questionText1.text = questionString;
+                    ansText2.text = ansText1.text = "You Won: " + questionPoints + " points";
+                    sharePoints.text = "" + questionPoints;
                     // The 2 second delay gives correctAnswerAnimation time to play before closect
                     // hides the box and shows the share box.
                     Invoke("closect", 2f);
 
                     inf.text = string.Empty;
                     UserProfileManager.ListenToPerEventInfo();
-                    VoucherHandler vh1 = new VoucherHandler();
-                    vh1.CheckingForVoucherWin();
+                    VoucherHandler voucherHandler = new VoucherHandler();
+                    voucherHandler.CheckingForVoucherWin();
                     QuestionManager.solvedCluesCount += 1;
 
-                    tempMarkerName = string.Empty;
+                    markerType = string.Empty;
                 }
                 else
                 {
                     // increment attempt on wrong answer too
 
-                    qAtt++;
-                    // Wrong answer: the attempt count kept in qAtt grows, and the field shakes and
-                    // its underline turns red. The count is written out only on close or on a
-                    // correct answer.
-                    Debug.Log("anwer false: " + ActivityBoxManager.currentQuestionAnswer + " : att: " + qAtt);
+                    questionAttempts++;
+                    // Wrong answer: the attempt count kept in questionAttempts grows, and the field
+                    // shakes and its underline turns red. The count is written out only on close or
+                    // on a correct answer.
+                    Debug.Log("anwer false: " + ActivityBoxManager.currentQuestionAnswer + " : att: " + questionAttempts);
                     iTween.ShakePosition(inf.gameObject, iTween.Hash("x", 15f, "time", 0.5f));
                     inf.gameObject.transform.Find("lineimage").GetComponent<Image>().color = new Color(1, 0, 0);
                 }
@@ -177,8 +177,8 @@ public class ActivityBoxUI : MonoBehaviour
                         MapHandler.UpdateStatus();
                         SendingLocationToFireBase._isPann = false;    
                         print("write data: " + EventManager.eventId + "team id " + PlayerPrefsManager.GetTeamId() + "Team static: " + PlayerPrefsManager.GetIsStatic() + " " + PlayerPrefs.GetString("isStatic"));
-                        SendingLocationToFireBase sltfs3 = new SendingLocationToFireBase(EventManager.eventId, LocationManager.currentLatLong.y, LocationManager.currentLatLong.x, LocationManager.CLUES_RADIUS, "todo", PlayerPrefsManager.GetUserDBId(), PlayerPrefsManager.GetTeamId(), PlayerPrefsManager.GetIsStatic(),System.DateTime.Now.ToString ("yyyy'-'MM'-'dd'T'HH':'mm':'ss"),SendingLocationToFireBase._isPann);
-                        sltfs3.WriteLoc();   
+                        SendingLocationToFireBase location = new SendingLocationToFireBase(EventManager.eventId, LocationManager.currentLatLong.y, LocationManager.currentLatLong.x, LocationManager.CLUES_RADIUS, "todo", PlayerPrefsManager.GetUserDBId(), PlayerPrefsManager.GetTeamId(), PlayerPrefsManager.GetIsStatic(),System.DateTime.Now.ToString ("yyyy'-'MM'-'dd'T'HH':'mm':'ss"),SendingLocationToFireBase._isPann);
+                        location.WriteLoc();   
 
                     }
 
@@ -197,20 +197,20 @@ public class ActivityBoxUI : MonoBehaviour
     /// </summary>
     IEnumerator CheckingVoucher()
     {
-        VoucherHandler vh1 = new VoucherHandler();
+        VoucherHandler voucherHandler = new VoucherHandler();
 
         while (VoucherManager.usedVoucherCounter == "0")
         {
 
-            vh1.CheckVoucherUpdation();
+            voucherHandler.CheckVoucherUpdation();
             print("getting voucher updation : ");
             yield return new WaitForSeconds(0.5f);
         }
         if (VoucherManager.usedVoucherCounter == "1")
         {
             print("Voucher won ");
-            vh1.GetVoucher();
-            vh1.UsedVoucher();
+            voucherHandler.GetVoucher();
+            voucherHandler.UsedVoucher();
             VoucherUI.vUpadate = true;
 
         }
@@ -258,10 +258,10 @@ public class ActivityBoxUI : MonoBehaviour
         inf.text = string.Empty;
 
         //attempts
-        qAtt++;
+        questionAttempts++;
         answerFields.SetActive(true);
 
-        QuestionManager.WriteQuestioninBackpack(UnsolvedMarker._markerLabel, "not completed", false, qAtt, "null", qPO, qST, qAN, QID);
+        QuestionManager.WriteQuestioninBackpack(UnsolvedMarker._markerLabel, "not completed", false, questionAttempts, "null", questionPoints, questionString, questionAnswer, questionId);
         QuestionManager.WriteQuestioninTaskQueue("1");
         QuestionManager._isQuestionsLoaded = false;
         ActivityBoxManager._openedBox = false;
@@ -292,12 +292,12 @@ public class ActivityBoxUI : MonoBehaviour
                     QuestionManager.mqId = QuestionManager.currentQuestionId;
                     QuestionManager.mqPoints = QuestionManager._questionPoints;
                     //completing questions due to timeout
-                    QID = QuestionManager.currentQuestionId;
-                    qST = ActivityBoxManager.currentQuestionString;
-                    qAN = ActivityBoxManager.currentQuestionAnswer;
-                    qPO = QuestionManager._questionPoints;
+                    questionId = QuestionManager.currentQuestionId;
+                    questionString = ActivityBoxManager.currentQuestionString;
+                    questionAnswer = ActivityBoxManager.currentQuestionAnswer;
+                    questionPoints = QuestionManager._questionPoints;
 
-                    qAtt = ActivityBoxManager.attempts;
+                    questionAttempts = ActivityBoxManager.attempts;
                     _questionText.text = ActivityBoxManager.currentQuestionString + "\n";
                     _activityBox.SetActive(true);
                 }
@@ -309,15 +309,15 @@ public class ActivityBoxUI : MonoBehaviour
                     QuestionManager.mqPoints = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mpoints;
 
                     //completing questions due to timeout
-                    QID = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mQuestionId;
-                    qST = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mquestion;
-                    qAN = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).manswer;
-                    qPO = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mpoints;
+                    questionId = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mQuestionId;
+                    questionString = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mquestion;
+                    questionAnswer = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).manswer;
+                    questionPoints = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mpoints;
 
-                    qAtt = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mqattemps;
+                    questionAttempts = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mqattemps;
                     // The cached entry's stored attempts is replaced by
                     // ActivityBoxManager.attempts. That value was reset to 0 in OpenActivityBoxUI,
-                    // but qAtt keeps the earlier value.
+                    // but questionAttempts keeps the earlier value.
                     ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mqattemps = ActivityBoxManager.attempts;
                     print("number of attempts" + ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mqattemps);
                     _activityBox.SetActive(true);
@@ -333,17 +333,17 @@ public class ActivityBoxUI : MonoBehaviour
                 QuestionManager.mqId = QuestionManager.currentQuestionId;
                 QuestionManager.mqPoints = QuestionManager._questionPoints;
                 //completing questions due to timeout
-                QID = QuestionManager.currentQuestionId;
-                qST = ActivityBoxManager.currentQuestionString;
-                qAN = ActivityBoxManager.currentQuestionAnswer;
-                qPO = QuestionManager._questionPoints;
+                questionId = QuestionManager.currentQuestionId;
+                questionString = ActivityBoxManager.currentQuestionString;
+                questionAnswer = ActivityBoxManager.currentQuestionAnswer;
+                questionPoints = QuestionManager._questionPoints;
                 _questionText.text = ActivityBoxManager.currentQuestionString + "\n";
 
                 _activityBox.SetActive(true);
             }
             isActivityBoxOpened = false;
             //attempts
-            qAtt = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mqattemps;
+            questionAttempts = ActivityBoxManager.qmList.Find(x => x.markerId == UnsolvedMarker._markerLabel).mqattemps;
         }
         if (VoucherManager.voucherWon)
         {

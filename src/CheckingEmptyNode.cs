@@ -4,10 +4,10 @@ using Firebase.Extensions;
 
 public class CheckingEmptyNode : MonoBehaviour
 {
-    public bool localBool;
+    public bool isEmpty;
 
     /// <summary>
-    /// The result lands in localBool later, on the task's continuation, for the caller to read. It
+    /// The result lands in isEmpty later, on the task's continuation, for the caller to read. It
     /// is true when the read fails or the node has no children, and false otherwise. The
     /// continuation runs on Unity's main thread.
     /// </summary>
@@ -23,22 +23,22 @@ public class CheckingEmptyNode : MonoBehaviour
                     {
                         Debug.Log("Error: " + task.Exception);
 
-                        localBool =  true;
+                        isEmpty =  true;
                     }
                     else if (task.IsCompleted)
                     {
                         DataSnapshot snapshot = task.Result;
                         if (snapshot != null && snapshot.ChildrenCount > 0)
                         {
-                            localBool = false;
-                            Debug.Log("getting all vouchers" + localBool);
+                            isEmpty = false;
+                            Debug.Log("getting all vouchers" + isEmpty);
                         }
                         else
                         {
-                            localBool = true;
-                            Debug.Log("no voucher found" + localBool);
+                            isEmpty = true;
+                            Debug.Log("no voucher found" + isEmpty);
                         }
-                        Debug.Log("no voucher found end" + localBool);
+                        Debug.Log("no voucher found end" + isEmpty);
 
                     }
                 });

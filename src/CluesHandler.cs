@@ -95,11 +95,11 @@ public class CluesHandler {
             }
             if (QuestionManager.solvedCluesHash.Contains(cluesSnapshot.Key))
             {
-                     markerBaseHandler.LoadMarkerOnPos2("solvedmarker", pos, MarkerManager.markerdbId, false);
+                     markerBaseHandler.LoadMarkerOnPos("solvedmarker", pos, MarkerManager.markerdbId, false);
             }
             else
             {
-                    markerBaseHandler.LoadMarkerOnPos2(type, pos, markerInformation, false);
+                    markerBaseHandler.LoadMarkerOnPos(type, pos, markerInformation, false);
             }
         }
         else

@@ -67,14 +67,14 @@ public class EventBaseHandler {
                 if (snapshot != null && snapshot.ChildrenCount > 0) {
                     // Cleared only once data is present, so a failed read keeps the previous list.
                     EventManager.eventList.Clear();
-                    foreach (DataSnapshot storeName in snapshot.Children) {
+                    foreach (DataSnapshot eventSnapshot in snapshot.Children) {
                         // An event missing any of the text fields throws and is left out; the rest
                         // still load.
                         try {
-                            EventManager.eventList.Add(new EventBaseHandler(storeName.Child("name").Value.ToString(), storeName.Key, storeName.Child("name").Value.ToString(), storeName.Child("shortDescription").Value.ToString(),
-                            storeName.Child("longDescription").Value.ToString(), storeName.Child("image").Value.ToString(), storeName.Child("isHUNT").Value.ToString(), storeName.Child("isOTP").Value.ToString(),
-                            storeName.Child("isTeam").Value.ToString(), storeName.Child("endDate").Value.ToString(), storeName.Child("promocode").Value.ToString(), storeName.Child("geoTag"), storeName.Child("staticClues"),
-                            storeName.Child("startdate").Value.ToString(), storeName.Child("subevents"), storeName.Child("country").Value.ToString(), storeName.Child("isPromo").Value.ToString()));
+                            EventManager.eventList.Add(new EventBaseHandler(eventSnapshot.Child("name").Value.ToString(), eventSnapshot.Key, eventSnapshot.Child("name").Value.ToString(), eventSnapshot.Child("shortDescription").Value.ToString(),
+                            eventSnapshot.Child("longDescription").Value.ToString(), eventSnapshot.Child("image").Value.ToString(), eventSnapshot.Child("isHUNT").Value.ToString(), eventSnapshot.Child("isOTP").Value.ToString(),
+                            eventSnapshot.Child("isTeam").Value.ToString(), eventSnapshot.Child("endDate").Value.ToString(), eventSnapshot.Child("promocode").Value.ToString(), eventSnapshot.Child("geoTag"), eventSnapshot.Child("staticClues"),
+                            eventSnapshot.Child("startdate").Value.ToString(), eventSnapshot.Child("subevents"), eventSnapshot.Child("country").Value.ToString(), eventSnapshot.Child("isPromo").Value.ToString()));
                         }
                         catch (Exception e) {
                             UnityEngine.Debug.Log("caught exception: in events" + e.Message);
@@ -92,12 +92,12 @@ public class EventBaseHandler {
     /// <summary>
     /// Adds one event as it arrives, with the same skip-on-missing-field rule as GetEvents.
     /// </summary>
-    private void HandledChildAdded(object sender2, ChildChangedEventArgs e2) {
+    private void HandledChildAdded(object sender, ChildChangedEventArgs args) {
         try {
-            EventManager.eventList.Add(new EventBaseHandler(e2.Snapshot.Child("name").Value.ToString(), e2.Snapshot.Key, e2.Snapshot.Child("name").Value.ToString(), e2.Snapshot.Child("shortDescription").Value.ToString(), e2.Snapshot.Child("longDescription").Value.ToString(),
-                    e2.Snapshot.Child("image").Value.ToString(), e2.Snapshot.Child("isHUNT").Value.ToString(), e2.Snapshot.Child("isOTP").Value.ToString(), e2.Snapshot.Child("isTeam").Value.ToString(), e2.Snapshot.Child("endDate").Value.ToString(), e2.Snapshot.Child("promocode").Value.ToString(),
-                    e2.Snapshot.Child("geoTag"), e2.Snapshot.Child("staticClues"), e2.Snapshot.Child("startdate").Value.ToString(), e2.Snapshot.Child("subevents"),
-                    e2.Snapshot.Child("country").Value.ToString(), e2.Snapshot.Child("isPromo").Value.ToString()));
+            EventManager.eventList.Add(new EventBaseHandler(args.Snapshot.Child("name").Value.ToString(), args.Snapshot.Key, args.Snapshot.Child("name").Value.ToString(), args.Snapshot.Child("shortDescription").Value.ToString(), args.Snapshot.Child("longDescription").Value.ToString(),
+                    args.Snapshot.Child("image").Value.ToString(), args.Snapshot.Child("isHUNT").Value.ToString(), args.Snapshot.Child("isOTP").Value.ToString(), args.Snapshot.Child("isTeam").Value.ToString(), args.Snapshot.Child("endDate").Value.ToString(), args.Snapshot.Child("promocode").Value.ToString(),
+                    args.Snapshot.Child("geoTag"), args.Snapshot.Child("staticClues"), args.Snapshot.Child("startdate").Value.ToString(), args.Snapshot.Child("subevents"),
+                    args.Snapshot.Child("country").Value.ToString(), args.Snapshot.Child("isPromo").Value.ToString()));
         }
         catch (Exception e) {
             UnityEngine.Debug.Log("Exception occureed while getting event child: " + e.Message);

@@ -41,7 +41,7 @@ public class EventManager : MonoBehaviour
         {
             // This flag is consumed here, so images are fetched once per event download.
             _isEventsDownloaded = false;
-            StartCoroutine("UserImageD");
+            StartCoroutine("EventImageD");
         }
     }
 
@@ -68,7 +68,7 @@ public class EventManager : MonoBehaviour
         eventListObject.SetActive(true);
     }
 
-    IEnumerator UserImageD()
+    IEnumerator EventImageD()
     {
         Sprite temps = new Sprite();
         if (eventList.Count > 0)

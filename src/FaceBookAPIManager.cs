@@ -16,8 +16,8 @@ public class FaceBookAPIManager : MonoBehaviour
     public GameObject fbConnectionOb, fbInvitesOb, loadingOb, noFriendMsg;
 
     public static int _fbConnectionStatus = 0;
-    static InitDelegate fv;
-    static HideUnityDelegate fw;
+    static InitDelegate initDelegate;
+    static HideUnityDelegate hideUnityDelegate;
 
     void Start()
     {
@@ -150,9 +150,9 @@ public class FaceBookAPIManager : MonoBehaviour
         {
             Debug.Log("frind list----------: " + result.RawResult);
             Dictionary<string, object> dict = Facebook.MiniJSON.Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-            List<object> datal = dict["data"] as List<object>;
+            List<object> friendList = dict["data"] as List<object>;
             FriendsName = string.Empty;
-            foreach (object obj in datal)
+            foreach (object obj in friendList)
             {
                 // Names and ids are joined with a trailing comma each. Two friends A and B give
                 // "A,B,".
@@ -161,17 +161,17 @@ public class FaceBookAPIManager : MonoBehaviour
             Debug.Log("friend name: " + FriendsName);
 
             friendsId = string.Empty;
-            foreach (object obj in datal)
+            foreach (object obj in friendList)
             {
                 friendsId += ((Dictionary<string, object>)obj)["id"] + ",";
             }
             Debug.Log("friend id: " + friendsId);
 
-            FacebookApiHandler ft = new FacebookApiHandler(FriendsName, friendsId, string.Empty);
-            ft.WritingFriendsInTaskQueue();
+            FacebookApiHandler friendsEntry = new FacebookApiHandler(FriendsName, friendsId, string.Empty);
+            friendsEntry.WritingFriendsInTaskQueue();
             // The connection value is reset to 0 before checking. The loop below then polls every
             // 2 s until _fbConnectionStatus turns non-zero.
-            ft.SettingFBConnectionValue(0);
+            friendsEntry.SettingFBConnectionValue(0);
             fb.CheckingFBConnection();
 
         });

@@ -17,17 +17,17 @@ public class GettingCoutryCode : MonoBehaviour
     public string result = string.Empty;
 
     private int countryIndex;
-    private List<string> names1;
+    private List<string> names;
 
     private void Awake()
     {
         countryNameCode = new List<CountryCode>();
 
         filePath = Path.Combine(Application.streamingAssetsPath, "CountryCodes2.json");
-        StartCoroutine(Example());
+        StartCoroutine(LoadCountryCodes());
     }
 
-    private IEnumerator Example()
+    private IEnumerator LoadCountryCodes()
     {
         if (filePath.Contains("://"))
         {
@@ -41,10 +41,10 @@ public class GettingCoutryCode : MonoBehaviour
         }
         // The file is expected to be a JSON array of objects with "name" and "dial_code". Its
         // order fixes both the dropdown order and the indexes into countryNameCode.
-        var cc = JSON.Parse(result);
-        for (var i = 0; i < cc.Count; i++)
+        var countries = JSON.Parse(result);
+        for (var i = 0; i < countries.Count; i++)
         {
-            countryNameCode.Add(new CountryCode(cc[i]["name"].Value, cc[i]["dial_code"].Value));
+            countryNameCode.Add(new CountryCode(countries[i]["name"].Value, countries[i]["dial_code"].Value));
         }
 
         SignUpManager._isCompletedCountryCode = true;
@@ -65,12 +65,12 @@ public class GettingCoutryCode : MonoBehaviour
     private void GetCurrentCountryOnList()
     {
         var counter = 0;
-        const string currentCinN = "pakistan";
+        const string currentCountryName = "pakistan";
 
         foreach (var item in _dropDownCountryName.options)
         {
             counter++;
-            if (FuzzyString.InLimits(item.text, currentCinN, 1))
+            if (FuzzyString.InLimits(item.text, currentCountryName, 1))
             {
                 countryIndex = counter;
                 break;
@@ -95,9 +95,9 @@ public class CountryCode
     public string countryName = string.Empty;
     public string countryCode = string.Empty;
 
-    public CountryCode(string cn, string cc)
+    public CountryCode(string countryName, string countryCode)
     {
-        countryName = cn;
-        countryCode = cc;
+        this.countryName = countryName;
+        this.countryCode = countryCode;
     }
 }

@@ -32,15 +32,15 @@ public class InputFieldOnScreenManager : MonoBehaviour
         }
         else
         {
-            GameObject as2 = EventSystem.current.currentSelectedGameObject;
-            if (as2 != null)
+            GameObject selected = EventSystem.current.currentSelectedGameObject;
+            if (selected != null)
             {
-                InputField inpf = as2.GetComponent<InputField>();
-                if (inpf != null && inpf.isFocused)
+                InputField inputField = selected.GetComponent<InputField>();
+                if (inputField != null && inputField.isFocused)
                 {
                     TouchScreenKeyboard.hideInput = true;
-                    p_currentInput = inpf;
-                    RectTransform rt = inpf.transform as RectTransform;
+                    p_currentInput = inputField;
+                    RectTransform rt = inputField.transform as RectTransform;
                     Vector2 bottomPosV2 = rt.TransformPoint(rt.rect.min);
                     // Lifts the panel to clear the keyboard. A field bottom at y = 100 on a
                     // 1920-pixel-high screen gives 960 - 100 + 350 = 1210. The panel returns to

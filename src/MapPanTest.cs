@@ -4,7 +4,7 @@ public class MapPanTest : MonoBehaviour
 {
     private const string BraviviaTag = "Bravivia: MapPanTest:\t";
 
-    public delegate void PanDelegate(Vector2 centerd);
+    public delegate void PanDelegate(Vector2 center);
 
     public static event PanDelegate OnMapPan;
 
@@ -23,10 +23,10 @@ public class MapPanTest : MonoBehaviour
     void Start()
     {
         currentLoc = map.position;
-        map.OnChangePosition += LogStatus;
+        map.OnChangePosition += OnChangePosition;
     }
 
-    void LogStatus()
+    void OnChangePosition()
     {
         Vector2 currentCenter = map.position;
 

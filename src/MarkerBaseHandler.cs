@@ -49,7 +49,7 @@ public class MarkerBaseHandler : MonoBehaviour
     public GameObject offlineUnSolvedMarker;
     public GameObject ARMarker;
 
-    AssetBundle ab;
+    AssetBundle brandBundle;
     /// <summary>
     /// Set from a Firebase callback and polled by the download coroutines; it is shared by both
     /// downloads, so only one download may run at a time.
@@ -146,7 +146,7 @@ public class MarkerBaseHandler : MonoBehaviour
         foreach (var _url in localUri)
         {
             // Waits for each load so that brand lists fill in URL order.
-            yield return StartCoroutine(loadb(_url.Split(',')[0], "brand", _url.Split(',')[1]));
+            yield return StartCoroutine(LoadBundle(_url.Split(',')[0], "brand", _url.Split(',')[1]));
         }
 
         _isURlGet = false;
@@ -175,7 +175,7 @@ public class MarkerBaseHandler : MonoBehaviour
                 {
                     Debug.Log(task.Exception);
                     // On failure a fallback bundle is requested, and the flag is still set, so
-                    // loadb below runs with an empty uri.
+                    // LoadBundle below runs with an empty uri.
                     GetURIMarker();
                     Debug.Log(BraviviaTag + "Error occured while downloding marker assets");
                     // Handle any errors
@@ -200,7 +200,7 @@ public class MarkerBaseHandler : MonoBehaviour
         }
 
         Debug.Log(BraviviaTag + "loading marker " + eventid + " type: " + type + ": \n" + uri);
-        yield return StartCoroutine(loadb(uri, type, eventid));
+        yield return StartCoroutine(LoadBundle(uri, type, eventid));
 
         _isURlGet = false;
         MarkerManager._isMarkerDownloded = true;
@@ -216,17 +216,17 @@ public class MarkerBaseHandler : MonoBehaviour
         string uri = string.Empty;
         string name = "madhunt_marker";
         StorageReference storageReference = FirebaseStorage.DefaultInstance.GetReferenceFromUrl(FireBaseHandler.fireBaseDBFileUrl + "markers/" + name);
-        storageReference.GetDownloadUrlAsync().ContinueWithOnMainThread((task1) =>
+        storageReference.GetDownloadUrlAsync().ContinueWithOnMainThread((task) =>
         {
-            if (task1.IsFaulted || task1.IsCanceled)
+            if (task.IsFaulted || task.IsCanceled)
             {
-                Debug.Log(task1.Exception);
+                Debug.Log(task.Exception);
             }
             else
             {
-                uri = task1.Result.OriginalString;
+                uri = task.Result.OriginalString;
                 Debug.Log("loadb method: " + uri);
-                StartCoroutine(loadb(uri, "event", string.Empty));
+                StartCoroutine(LoadBundle(uri, "event", string.Empty));
             }
         });
     }
@@ -236,7 +236,7 @@ public class MarkerBaseHandler : MonoBehaviour
     /// Downloads the bundle if it is new, then builds solved and unsolved prefabs from it, falling
     /// back to the offline prefabs when loading throws.
     /// </summary>
-    IEnumerator loadb(string uri, string type, string brandid)
+    IEnumerator LoadBundle(string uri, string type, string brandid)
     {
 
         // An empty list cannot contain the URL, so this branch and the Contains check below behave
@@ -305,14 +305,14 @@ public class MarkerBaseHandler : MonoBehaviour
             Debug.Log("brand uri: "+uri);
             try
             {
-                ab = AssetBundleManager.getAssetBundle(uri, 0);
-                MarkerManager.brandBundlesList.Add(ab);
+                brandBundle = AssetBundleManager.getAssetBundle(uri, 0);
+                MarkerManager.brandBundlesList.Add(brandBundle);
             }
             catch(Exception e)
             {
                 Debug.Log("Loading brandid Assets bundle: "+e.Message);
             }
-            print("brand marker download -- solvedmarker_" + ab);
+            print("brand marker download -- solvedmarker_" + brandBundle);
             Debug.Log("brandname : "+MarkerManager.brandBundlesList.Count+" "+brandid);
 
             GameObject _solvedmarker;
@@ -385,7 +385,7 @@ public class MarkerBaseHandler : MonoBehaviour
     /// markerLoc is "lat,lng"; the map takes (longitude, latitude), so "12.9,77.6" becomes position
     /// (77.6, 12.9).
     /// </summary>
-    public void LoadMarkerOnPos2(string markertype, string markerLoc, string markerLabel, bool state = false)
+    public void LoadMarkerOnPos(string markertype, string markerLoc, string markerLabel, bool state = false)
     {
         control = OnlineMapsControlBase3D.instance;
         if (control == null)
@@ -549,14 +549,14 @@ public class MarkerBaseHandler : MonoBehaviour
         double _Longitude;
         // TrimStart strips any run of those characters, so "unnamed" becomes "amed", not only the
         // "un" prefix.
-        String newtempmarker = oldmarker.label.TrimStart('u', 'n');
+        String solvedLabel = oldmarker.label.TrimStart('u', 'n');
 
         control.RemoveMarker3D(oldmarker);
         oldmarker.GetPosition(out _Latitude, out _Longitude);
         // The position is read back as (latitude, longitude) and passed to the map in the same
         // order.
         marker3D = control.AddMarker3D(new Vector2((float)_Latitude, (float)_Longitude), m);
-        marker3D.label = newtempmarker;
+        marker3D.label = solvedLabel;
         marker3D.scale *= MARKER_SCALE;
         marker3D.altitude = MARKER_ALTITUDE;
     }
@@ -569,7 +569,7 @@ public class MarkerBaseHandler : MonoBehaviour
     {
         // The value is set on a static before each search, so every search uses 30.
         GraphSearch.Node.GoalCriteria = 30;
-        string temp = string.Empty;
+        string nearestKey = string.Empty;
         Debug.Log("Get Nearest Marker Key: " + GraphSearch.Node.GoalCriteria);
         Debug.Log("total nodes in the graph: " + CluesManager.cluesGraph.count+" lat long: "+Input.location.lastData.latitude+" "+Input.location.lastData.longitude);
         AStar.AStar search = new AStar.AStar(CluesManager.cluesGraph.Start, new GraphSearch.Node(Input.location.lastData.latitude, Input.location.lastData.longitude, true, String.Empty, String.Empty));
@@ -585,14 +585,14 @@ public class MarkerBaseHandler : MonoBehaviour
         foreach (var node in search.GetPath())
         {
             count++;
-            GraphSearch.Node markeerPos = (GraphSearch.Node)node;
-            dist = Utility.distFrom(markeerPos.Lat, markeerPos.Lng, Input.location.lastData.latitude, Input.location.lastData.longitude);
-            Debug.Log("merker key 1: "+ markeerPos.NodeKey + " - " +dist+" last min distance: "+minDist+", containg key "+ QuestionManager.solvedCluesHash.Contains(markeerPos.NodeKey));
-            if (dist < minDist && !QuestionManager.solvedCluesHash.Contains(markeerPos.NodeKey))
+            GraphSearch.Node pathNode = (GraphSearch.Node)node;
+            dist = Utility.distFrom(pathNode.Lat, pathNode.Lng, Input.location.lastData.latitude, Input.location.lastData.longitude);
+            Debug.Log("merker key 1: "+ pathNode.NodeKey + " - " +dist+" last min distance: "+minDist+", containg key "+ QuestionManager.solvedCluesHash.Contains(pathNode.NodeKey));
+            if (dist < minDist && !QuestionManager.solvedCluesHash.Contains(pathNode.NodeKey))
             {
                 minDist = dist;
-                _latitude = markeerPos.Lat;
-                _longitude = markeerPos.Lng;
+                _latitude = pathNode.Lat;
+                _longitude = pathNode.Lng;
                 Debug.Log("new minimum: "+minDist);
             }
             else
@@ -602,17 +602,17 @@ public class MarkerBaseHandler : MonoBehaviour
         }
         try
         {
-            temp = (CluesManager.cluesGraph.find(_latitude, _longitude) != null) ? CluesManager.cluesGraph.find(_latitude, _longitude).NodeKey : "Null key";
-            Debug.Log("returning value nearest pos: " + temp);
+            nearestKey = (CluesManager.cluesGraph.find(_latitude, _longitude) != null) ? CluesManager.cluesGraph.find(_latitude, _longitude).NodeKey : "Null key";
+            Debug.Log("returning value nearest pos: " + nearestKey);
         }
         catch(Exception e)
         {
-            temp = " null key";
-            Debug.Log(" in exception returning value nearest pos: " + temp);
+            nearestKey = " null key";
+            Debug.Log(" in exception returning value nearest pos: " + nearestKey);
         }
         // The graph is refreshed after each search so the next one starts from a clean state.
         CluesManager.cluesGraph.refresh();
-        return temp;
+        return nearestKey;
     }
 
     /// <summary>
@@ -639,8 +639,8 @@ public class MarkerBaseHandler : MonoBehaviour
         int i = 0;
         foreach (var node in path)
         {
-            GraphSearch.Node markeerPos = (GraphSearch.Node)node;
-            Debug.Log("from search graph " + i + ":" + markeerPos.Lat + " , " + markeerPos.Lng);
+            GraphSearch.Node pathNode = (GraphSearch.Node)node;
+            Debug.Log("from search graph " + i + ":" + pathNode.Lat + " , " + pathNode.Lng);
             i++;
         }
     }
@@ -691,12 +691,12 @@ public class MarkerBaseHandler : MonoBehaviour
 
                 if (bpquestions.ChildrenCount > 0)
                 {
-                    foreach (DataSnapshot message in bpquestions.Children)
+                    foreach (DataSnapshot question in bpquestions.Children)
                     {
-                        print("child marker: " + message.Child("markerid").Value.ToString() + " : " + markerlabel);
+                        print("child marker: " + question.Child("markerid").Value.ToString() + " : " + markerlabel);
                         // Matching is exact on the "markerid" child; a child without it would
                         // throw inside the callback.
-                        if (message.Child("markerid").Value.ToString() == markerlabel)
+                        if (question.Child("markerid").Value.ToString() == markerlabel)
                         {
                             Debug.Log("found");
                             _found = true;

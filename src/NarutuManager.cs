@@ -107,12 +107,12 @@ public class NarutuManager : MonoBehaviour
     void RespawiningVal()
     {
         uiHelper.HideShowTextLog();
-        foreach (Transform eachT in this.gameObject.transform)
+        foreach (Transform child in this.gameObject.transform)
         {
 
-            if (eachT.name.Contains("(Clone)"))
+            if (child.name.Contains("(Clone)"))
             {
-                Destroy(eachT.gameObject);
+                Destroy(child.gameObject);
 
             }
         }
@@ -132,17 +132,17 @@ public class NarutuManager : MonoBehaviour
 
             // Passing true includes inactive children, so renderers and colliders disabled in the
             // prefab are switched on.
-            Renderer[] pRenderers = obj.GetComponentsInChildren<SkinnedMeshRenderer>(true);
-            Renderer[] pRenderers2 = obj.GetComponentsInChildren<MeshRenderer>(true);
-            Collider[] cc = obj.GetComponentsInChildren<Collider>(true);
-            foreach (Renderer pRenderer in pRenderers2)
-                pRenderer.enabled = true;
+            Renderer[] skinnedRenderers = obj.GetComponentsInChildren<SkinnedMeshRenderer>(true);
+            Renderer[] meshRenderers = obj.GetComponentsInChildren<MeshRenderer>(true);
+            Collider[] colliders = obj.GetComponentsInChildren<Collider>(true);
+            foreach (Renderer childRenderer in meshRenderers)
+                childRenderer.enabled = true;
 
-            foreach (Renderer pRenderer in pRenderers)
-                pRenderer.enabled = true;
+            foreach (Renderer childRenderer in skinnedRenderers)
+                childRenderer.enabled = true;
 
-            foreach (Collider cr in cc)
-                cr.enabled = true;
+            foreach (Collider childCollider in colliders)
+                childCollider.enabled = true;
         }
 
         else
@@ -150,17 +150,17 @@ public class NarutuManager : MonoBehaviour
             GameObject obj = Instantiate(nObjectFake, t.transform.position, t.transform.localRotation);
             obj.transform.SetParent(this.transform);
 
-            Renderer[] pRenderers = obj.GetComponentsInChildren<SkinnedMeshRenderer>(true);
-            Renderer[] pRenderers2 = obj.GetComponentsInChildren<MeshRenderer>(true);
-            Collider[] cc = obj.GetComponentsInChildren<Collider>(true);
-            foreach (Renderer pRenderer in pRenderers2)
-                pRenderer.enabled = true;
+            Renderer[] skinnedRenderers = obj.GetComponentsInChildren<SkinnedMeshRenderer>(true);
+            Renderer[] meshRenderers = obj.GetComponentsInChildren<MeshRenderer>(true);
+            Collider[] colliders = obj.GetComponentsInChildren<Collider>(true);
+            foreach (Renderer childRenderer in meshRenderers)
+                childRenderer.enabled = true;
 
-            foreach (Renderer pRenderer in pRenderers)
-                pRenderer.enabled = true;
+            foreach (Renderer childRenderer in skinnedRenderers)
+                childRenderer.enabled = true;
 
-            foreach (Collider cr in cc)
-                cr.enabled = true;
+            foreach (Collider childCollider in colliders)
+                childCollider.enabled = true;
         }
         countN++;
     }
@@ -195,8 +195,8 @@ public class NarutuManager : MonoBehaviour
 
         // The score is cScore times the whole seconds left, with zero time counting as 1. For
         // example, 70 points with 12.6 s left gives 70 × 12 = 840, and with 0 s it gives 70.
-        float allTimeRemaing = timer.time_left == 0 ? 1 : timer.time_left;
-        ARManager.arScores = cScore * (int)allTimeRemaing;
+        float timeRemaining = timer.time_left == 0 ? 1 : timer.time_left;
+        ARManager.arScores = cScore * (int)timeRemaining;
         scoreE.text = ARManager.arScores + string.Empty;
         scoreE2.text = ARManager.arScores + string.Empty;
     }

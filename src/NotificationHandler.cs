@@ -9,8 +9,8 @@ public class NotificationHandler : MonoBehaviour
     public static string player_token = string.Empty;
     private const string BraviviaTag = "Bravivia: NotificationHandler: \t";
 
-    private static OneSignal.NotificationOpened hs;
-    private static OneSignal.NotificationReceived ht;
+    private static OneSignal.NotificationOpened notificationOpened;
+    private static OneSignal.NotificationReceived notificationReceived;
     void Start()
     {
         // While the app is in focus, incoming notifications appear as system notifications.
@@ -47,12 +47,12 @@ public class NotificationHandler : MonoBehaviour
         // intent. If looking up the intent throws, the store page opens instead.
         if (!result.notification.isAppInFocus)
         {
-            bool a = false;
+            bool launchFailed = false;
 
             string package_name = "pk.bravivia.madhunt";
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
             AndroidJavaObject launchIntent = null;
             try
             {
@@ -60,22 +60,22 @@ public class NotificationHandler : MonoBehaviour
             }
             catch (Exception e)
             {
-                a = true;
+                launchFailed = true;
                 Debug.Log("Bravivia: NotificationHandler: \tERROR: "+e.Message);
             }
 
-            if (a)
+            if (launchFailed)
             {
                 Application.OpenURL("https://play.google.com/store/apps/details?id=pk.bravivia.madhunt&hl=en");
             }
             else
             {
-                ca.Call("startActivity", launchIntent);
+                currentActivity.Call("startActivity", launchIntent);
             }
 
             // Each Java object wrapper holds a JNI reference until it is disposed.
-            up.Dispose();
-            ca.Dispose();
+            unityPlayer.Dispose();
+            currentActivity.Dispose();
             packageManager.Dispose();
             if (launchIntent != null)
                 launchIntent.Dispose();

@@ -23,7 +23,7 @@ public class PlayerManager3D : MonoBehaviour
     public static GameObject Sidle, Smove;
     public static bool userInit = false;
     private static Vector2 baseVector = new Vector2(0f, 1f);
-    private static Vector2 zeroVector = Vector2.one;
+    private static Vector2 oneVector = Vector2.one;
 
     private float currentDirection;
     public float maxScale;

@@ -123,7 +123,7 @@ public class SMSSignUpHandler : SignUpHandler
     /*
      * creating the user by default
      * */
-    private void userStatusAndInit(string name, string userAuth, string email, string photoUrl, string dbId, string phn)
+    private void userStatusAndInit(string name, string userAuth, string email, string photoUrl, string dbId, string phoneNumber)
     {
         Debug.Log(BraviviaTag+"inside init method"+userAuth);
         PlayerPrefsManager.SetUserAuthId(userAuth);
@@ -181,7 +181,7 @@ public class SMSSignUpHandler : SignUpHandler
                      * event with the default events..
                      * */
             Debug.Log(BraviviaTag+"User Creation ");
-                    SignUpManager.UserInitialization(name, email, string.Empty, phn, photoUrl, userAuth, dbId);
+                    SignUpManager.UserInitialization(name, email, string.Empty, phoneNumber, photoUrl, userAuth, dbId);
 
             if (PlayerPrefsManager.GetTagging()==(int)Tagging.Tag)
             {

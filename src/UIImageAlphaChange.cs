@@ -24,7 +24,7 @@ public class UIImageAlphaChange : MonoBehaviour
 
     public int repeat;
     public bool childern;
-    private Color c1;
+    private Color initColor;
 
     /// <summary>
     /// Forces the image to opaque white and records that colour, so every fade starts from full
@@ -36,7 +36,7 @@ public class UIImageAlphaChange : MonoBehaviour
         {
             GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, 1f);
             init_alpha_value = GetComponent<Image>().color.a;
-            c1 = GetComponent<Image>().color;
+            initColor = GetComponent<Image>().color;
         }
     }
 
@@ -46,7 +46,7 @@ public class UIImageAlphaChange : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        if (GetComponent<Image>() != null) GetComponent<Image>().color = new Color(c1.r, c1.g, c1.b, init_alpha_value);
+        if (GetComponent<Image>() != null) GetComponent<Image>().color = new Color(initColor.r, initColor.g, initColor.b, init_alpha_value);
 
         if (alphaControl == Alpha_control.alpha_on)
             LeanTween.alpha(gameObject, alpha_value, alpha_time).setDelay(delay).setRepeat(repeat);
@@ -56,7 +56,7 @@ public class UIImageAlphaChange : MonoBehaviour
     // Start is called before the first frame update
     private void Start()
     {
-        if (GetComponent<Image>() != null) GetComponent<Image>().color = new Color(c1.r, c1.g, c1.b, init_alpha_value);
+        if (GetComponent<Image>() != null) GetComponent<Image>().color = new Color(initColor.r, initColor.g, initColor.b, init_alpha_value);
 
         if (alphaControl == Alpha_control.alpha_on)
             LeanTween.alpha(gameObject, alpha_value, alpha_time).setDelay(delay).setRepeat(repeat);

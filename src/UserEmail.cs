@@ -33,9 +33,9 @@ class UserEmail : UserProfileHandler
     public override void WriteNewUser()
     {
         DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
-        UserEmail one = new UserEmail(primaryEmail, secondaryEmail, otherEmails);
+        UserEmail userEmail = new UserEmail(primaryEmail, secondaryEmail, otherEmails);
         //converting to json value
-        string json = JsonUtility.ToJson(one);
+        string json = JsonUtility.ToJson(userEmail);
 
         reference.Child("users").Child(profileFireBaseId).Child("profile").Child("emails").SetRawJsonValueAsync(json);
         Debug.Log("data write");

@@ -56,10 +56,10 @@ class UserProfile : UserProfileHandler
          * instantialization the constructor
          * */
         DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
-        UserProfile one = new UserProfile(uname,
+        UserProfile profile = new UserProfile(uname,
             name, password, phoneNumber, fbid, fcmToken, image, level, points, DateCreated, DateUpdated);
         //converting to json value
-        string json = JsonUtility.ToJson(one);
+        string json = JsonUtility.ToJson(profile);
 
         reference.Child("users").Child(profileFireBaseId).Child("profile").SetRawJsonValueAsync(json);
         Debug.Log("data write");

@@ -227,21 +227,21 @@ public class UserProfileManager : MonoBehaviour
          // Adds a handler that OnDestroy removes. Reads "uname" here, while
          // GetUserProfile reads "name"; UpdateUserProfile writes both with the same value.
          (profileReference = FirebaseDatabase.DefaultInstance.GetReference("users/" + PlayerPrefsManager.GetUserDBId() + "/profile"))
-            .ValueChanged += profileListener = (object sender2, ValueChangedEventArgs e2) =>
+            .ValueChanged += profileListener = (object sender, ValueChangedEventArgs args) =>
             {
-                if (e2.DatabaseError != null)
+                if (args.DatabaseError != null)
                 {
-                    Debug.Log(e2.DatabaseError.Message);
+                    Debug.Log(args.DatabaseError.Message);
                     return;
                 }
                 // An empty or missing profile node is ignored, so the cached values keep their
                 // last state.
-                if (e2.Snapshot != null && e2.Snapshot.ChildrenCount > 0)
+                if (args.Snapshot != null && args.Snapshot.ChildrenCount > 0)
                 {
-                    userName = e2.Snapshot.Child("uname").Value.ToString();
-                    userPoints = int.Parse(e2.Snapshot.Child("points").Value.ToString());
-                    userLevel = e2.Snapshot.Child("level").Value.ToString();
-                    userPointsOnProfile.text = e2.Snapshot.Child("points").Value.ToString();
+                    userName = args.Snapshot.Child("uname").Value.ToString();
+                    userPoints = int.Parse(args.Snapshot.Child("points").Value.ToString());
+                    userLevel = args.Snapshot.Child("level").Value.ToString();
+                    userPointsOnProfile.text = args.Snapshot.Child("points").Value.ToString();
                     _isDownloadedUserProfile = true;
                     
                 }

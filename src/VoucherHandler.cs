@@ -28,7 +28,7 @@ public class VoucherHandler
     public string voucherName;
     //two snapshots 
     public static DataSnapshot voucherSnapeshot;
-    public static DataSnapshot voucherSnapeshot2;
+    public static DataSnapshot usedVoucherSnapeshot;
     /*
      * there values hold the URL of the QR and 
      * the code status, when we use it and save it is 
@@ -255,12 +255,12 @@ public class VoucherHandler
             }
             else if (task.IsCompleted)
             {
-                voucherSnapeshot2 = task.Result;
+                usedVoucherSnapeshot = task.Result;
                 foreach (VoucherHandler a in VoucherManager.vocherlist) {
-                    if (voucherSnapeshot2.ChildrenCount > 0) {
+                    if (usedVoucherSnapeshot.ChildrenCount > 0) {
                 
                         VoucherManager.usedVoucherlist.Clear();
-                        foreach (DataSnapshot s in voucherSnapeshot2.Children)
+                        foreach (DataSnapshot s in usedVoucherSnapeshot.Children)
                         {
                             VoucherManager.usedVoucherlist.Add(new VoucherHandler(s.Key,
                                 s.Child("couponcode").Value.ToString(),

@@ -35,9 +35,9 @@ public class VoucherManager : MonoBehaviour {
      if (GameManager._downloadPrecedence == 4)
         {
             GameManager._downloadPrecedence = 5;
-            VoucherHandler test = new VoucherHandler();
-             test.GetVoucher();
-             test.UsedVoucher();
+            VoucherHandler voucherHandler = new VoucherHandler();
+             voucherHandler.GetVoucher();
+             voucherHandler.UsedVoucher();
         }
 	}
     private void OnApplicationQuit()

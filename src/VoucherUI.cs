@@ -57,7 +57,7 @@ public class VoucherUI : MonoBehaviour
             // recount.
             if (VoucherManager.vocherlist.Count != 0)
             {
-                StartCoroutine(UserImageD());
+                StartCoroutine(VoucherImageD());
             }
             else
             {
@@ -139,7 +139,7 @@ public class VoucherUI : MonoBehaviour
             }
         }
 
-        // QR sprites follow the naming rule voucherName + "_qr", the one UserImageD uses.
+        // QR sprites follow the naming rule voucherName + "_qr", the one VoucherImageD uses.
         qrimage.GetComponent<Image>().sprite = VoucherManager.voucherImage.Find(x => x.name == (vname + "_qr"));
         vimage.GetComponent<Image>().sprite = VoucherManager.voucherImage.Find(x => x.name == (vname + "_im"));
 
@@ -181,7 +181,7 @@ public class VoucherUI : MonoBehaviour
         loadingText.SetActive(false);
     }
 
-    IEnumerator UserImageD()
+    IEnumerator VoucherImageD()
     {
 
         // On failure a download falls back to the _tempVoucher sprite and is renamed, so the

@@ -15,13 +15,13 @@ class Vouchers : BackPack
 	// PlayerPrefs value meaning the list of all vouchers has been downloaded.
 	public const int Download = 1;
 
-	public Vouchers(string status, string Name, string image, string code, string description1)
+	public Vouchers(string status, string Name, string image, string code, string description)
 	{
 		this.status = status;
 		this.Name = Name;
 		this.image = image;
 		this.code = code;
-		this.descripton = description1;
+		this.descripton = description;
 	}
 
 	public override void WriteNewUser()

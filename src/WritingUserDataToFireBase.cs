@@ -36,9 +36,9 @@ class WritingUserDataToFireBase:UserProfileHandler
         /*
          * instantialization the constructor
          * */
-        WritingUserDataToFireBase one = new WritingUserDataToFireBase(this.profile);
+        WritingUserDataToFireBase userData = new WritingUserDataToFireBase(this.profile);
         //converting to json value
-        string json = JsonUtility.ToJson(one);
+        string json = JsonUtility.ToJson(userData);
 
         DatabaseReference reference = FirebaseDatabase.DefaultInstance.RootReference;
         /*

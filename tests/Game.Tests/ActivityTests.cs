@@ -110,9 +110,9 @@ public class ActivityTests
         CheckingEmptyNode check = GameObject.Find("Managers").GetComponent<CheckingEmptyNode>();
         Engine.Run(() => check.CheckingNode("users/uNewbie/events"));
         Do("wait 0.2");
-        Assert.True(check.localBool);
+        Assert.True(check.isEmpty);
         Engine.Run(() => check.CheckingNode("vouchers/voucher"));
         Do("wait 0.2");
-        Assert.False(check.localBool);
+        Assert.False(check.isEmpty);
     }
 }

@@ -28,10 +28,10 @@ namespace Assets.Scripts.Misc
         private static int[] ComputeMultiple(string target, string reference, int threshold)
         {
             var targetComponents = target.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            var Distances = new int[targetComponents.Length];
+            var distances = new int[targetComponents.Length];
             for (var i = 0; i < targetComponents.Length; i++)
-                Distances[i] = Compute(targetComponents[i], reference, threshold);
-            return Distances;
+                distances[i] = Compute(targetComponents[i], reference, threshold);
+            return distances;
         }
 
         private static int Compute(string target, string reference, int threshold)
@@ -42,7 +42,7 @@ namespace Assets.Scripts.Misc
             var words = reference.Split();
             for (var i = 0; i < words.Length; i++)
             {
-                var d = ComputeAlgo(target, words[i]);
+                var d = LevenshteinDistance(target, words[i]);
 
                 if (d <= best) best = d;
                 // Stops at the first word within threshold, so the result is not always the
@@ -57,7 +57,7 @@ namespace Assets.Scripts.Misc
         /// Levenshtein distance, where insert, delete and substitute each cost 1, e.g. "kitten" to
         /// "sitting" is 3.
         /// </summary>
-        private static int ComputeAlgo(string s, string t)
+        private static int LevenshteinDistance(string s, string t)
         {
             var n = s.Length;
             var m = t.Length;
