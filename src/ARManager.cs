@@ -144,16 +144,7 @@ public class ARManager : MonoBehaviour
         }
 
         PlayerPrefsManager.SetUserEventId(EventManager.eventId);
-        EventManager._isEventChange = true;
-        // These static lists and flags outlive the scene load. They are cleared so the main scene
-        // fetches fresh data instead of appending to the old data.
-        ActivityBoxManager.qmList.Clear();
-        SendingLocationToFireBase.addLister = false;
-        QuestionManager._isSolvedClues = false;
-        QuestionManager.solvedCluesHash.Clear();
-        VoucherManager.vocherlist.Clear();
-        LeaderBoard.leaderboardList.Clear();
-        CluesManager.cluesGraph = new GraphSearch.Graph();
+        EventManager.ClearEventCaches();
         _isARScoreUpload = true;
         SceneManager.LoadScene("MainApplication");
     }

@@ -12,17 +12,8 @@ public class ArBackScript : MonoBehaviour {
            // Leaving AR stores the event id, clears the per-event caches and uses up one chance
            // before returning to the main scene.
            PlayerPrefsManager.SetUserEventId(EventManager.eventId);
-            EventManager._isEventChange = true;
-            ActivityBoxManager.qmList.Clear();
-            QuestionManager.solvedCluesHash.Clear();
-            SendingLocationToFireBase.addLister = false;
-            QuestionManager._isSolvedClues = false;
-            VoucherManager.vocherlist.Clear();
+            EventManager.ClearEventCaches();
             ARManager.DecrementChances();
-            LeaderBoard.leaderboardList.Clear();
-            // A fresh graph replaces the old one so the next event starts from an empty clue
-            // graph.
-            CluesManager.cluesGraph = new GraphSearch.Graph();
             SceneManager.LoadScene("MainApplication");
         }
 		

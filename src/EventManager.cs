@@ -55,6 +55,23 @@ public class EventManager : MonoBehaviour
         ue.writeUserEventInfo();
     }
 
+    /// <summary>
+    /// Marks the event as changed and clears the per-event caches. These static lists and flags
+    /// outlive a scene load, so the main scene fetches fresh data for the event instead of
+    /// appending to the old data; a fresh graph starts it from an empty clue graph.
+    /// </summary>
+    public static void ClearEventCaches()
+    {
+        _isEventChange = true;
+        ActivityBoxManager.qmList.Clear();
+        SendingLocationToFireBase.addLister = false;
+        QuestionManager._isSolvedClues = false;
+        QuestionManager.solvedCluesHash.Clear();
+        VoucherManager.vocherlist.Clear();
+        LeaderBoard.leaderboardList.Clear();
+        CluesManager.cluesGraph = new GraphSearch.Graph();
+    }
+
     public void OpenEvents()
     {
         // Events are fetched only while eventDownload is false. The list panel opens either way,

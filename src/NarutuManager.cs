@@ -182,14 +182,7 @@ public class NarutuManager : MonoBehaviour
 
         DragonBallsController.arDClick = false;
         PlayerPrefsManager.SetUserEventId(EventManager.eventId);
-        EventManager._isEventChange = true;
-        ActivityBoxManager.qmList.Clear();
-        QuestionManager.solvedCluesHash.Clear();
-        VoucherManager.vocherlist.Clear();
-        SendingLocationToFireBase.addLister = false;
-        QuestionManager._isSolvedClues = false;
-        LeaderBoard.leaderboardList.Clear();
-        CluesManager.cluesGraph = new GraphSearch.Graph();
+        EventManager.ClearEventCaches();
 
         ARManager._isARScoreUpload = true;
 

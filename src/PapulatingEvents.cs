@@ -75,14 +75,7 @@ public class PapulatingEvents : MonoBehaviour
             {
                 new userInfoPerEvent("null", 0, 0, DateTime.Now.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss")).writeUserEventInfo();
             }
-            EventManager._isEventChange = true;
-            ActivityBoxManager.qmList.Clear();
-            SendingLocationToFireBase.addLister = false;
-            QuestionManager._isSolvedClues = false;
-            QuestionManager.solvedCluesHash.Clear();
-            VoucherManager.vocherlist.Clear();
-            LeaderBoard.leaderboardList.Clear();
-            CluesManager.cluesGraph = new GraphSearch.Graph();
+            EventManager.ClearEventCaches();
             SceneManager.LoadScene("MainApplication");
         });
     }
