@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    /// <summary>Hooks for the host and tests; not Unity API. See notes/contract.md for the frame order.</summary>
+    /// <summary>Hooks for the host and tests; not Unity API. FrameBody gives the frame order.</summary>
     public static class Engine
     {
         public const float FrameSeconds = 0.1f;
@@ -525,7 +525,7 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.FindAll(x => ReferenceEquals(x.Owner, mb))) Finish(c);
         }
 
-        /// <summary>The "main thread": queued tasks run at step 2 of the next frame; Run executes one at once.</summary>
+        /// <summary>The "main thread": queued tasks run first in the next frame; Run executes one at once.</summary>
         sealed class LoopScheduler : TaskScheduler
         {
             readonly List<Task> queue = new List<Task>();

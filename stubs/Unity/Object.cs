@@ -23,7 +23,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, false, default(Vector3), default(Quaternion));
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Clone(original, true, position, rotation);
 
-        /// <summary>Destroyed at the end of the frame (step 8), or t seconds later.</summary>
+        /// <summary>Destroyed at the end of the frame, or t seconds later.</summary>
         public static void Destroy(Object obj) => Engine.ScheduleDestroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.ScheduleDestroy(obj, t);
 
