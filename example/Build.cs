@@ -40,10 +40,10 @@ public static class Build
     /// <summary>
     /// A panel with one Text child, as the popups and messages are made.
     /// </summary>
-    public static GameObject Panel(string name, GameObject parent, bool active = false)
+    public static GameObject Panel(string name, GameObject parent, bool active = false, string text = "")
     {
         GameObject panel = Obj(name, parent, active);
-        Label(name + "Text", panel);
+        Label(name + "Text", panel, text);
         return panel;
     }
 

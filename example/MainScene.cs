@@ -154,10 +154,10 @@ public static partial class Scenes
     // A menu entry closes the menu as it opens its panel.
     static void MenuButton(GameObject menu, string name, UnityEngine.Events.UnityAction action = null)
     {
-        Btn(name, menu, () => menu.SetActive(false));
+        Button button = Btn(name, menu, () => menu.SetActive(false));
         if (action != null)
         {
-            menu.transform.Find(name).GetComponent<Button>().onClick.AddListener(action);
+            button.onClick.AddListener(action);
         }
     }
 

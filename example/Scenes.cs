@@ -47,10 +47,8 @@ public static partial class Scenes
     {
         return Add<GameManager>(managers, g =>
         {
-            g.startLoadingScreen = Panel("LoadingScreen", canvas, loading);
-            g.startLoadingScreen.GetComponentInChildren<Text>(true).text = "Loading...";
-            g.staticCluesCompleted = Panel("StaticCluesCompleted", canvas);
-            g.staticCluesCompleted.GetComponentInChildren<Text>(true).text = "Congratulations! All the clues of this event are solved.";
+            g.startLoadingScreen = Panel("LoadingScreen", canvas, loading, "Loading...");
+            g.staticCluesCompleted = Panel("StaticCluesCompleted", canvas, false, "Congratulations! All the clues of this event are solved.");
             g.teamWIn = Panel("TeamWin", canvas);
             g.LogText = Label("LogText", canvas);
         });
@@ -61,8 +59,7 @@ public static partial class Scenes
     /// </summary>
     static void Escape(GameObject managers, GameObject canvas, params GameObject[] popUps)
     {
-        GameObject exit = Panel("ExitPopUp", canvas);
-        exit.GetComponentInChildren<Text>(true).text = "Press back again to exit";
+        GameObject exit = Panel("ExitPopUp", canvas, false, "Press back again to exit");
         Add<EscapeBack>(managers, e =>
         {
             e.hidePopUps = popUps;
@@ -78,8 +75,7 @@ public static partial class Scenes
         GameObject canvas = Obj("Canvas");
         GameObject managers = Common(canvas);
         Game(managers, canvas, false);
-        GameObject splash = Panel("Splash", canvas, true);
-        splash.GetComponentInChildren<Text>(true).text = "Treasure Hunt";
+        GameObject splash = Panel("Splash", canvas, true, "Treasure Hunt");
         Add<SplashScreen>(splash);
         Add<DeActiveGameObject>(splash, d => d.endTime = 3f);
         Add<UIImageAlphaChange>(Img("Logo", splash).gameObject, a => a.alpha_value = 0.5f);
@@ -141,8 +137,7 @@ public static partial class Scenes
             u.taggingBox = taggingBox;
             u.taggingTiles = tiles;
             u.UILogText = Label("ProfileLog", canvas, string.Empty, false).gameObject;
-            u.taggingWait = Panel("TaggingWait", canvas);
-            u.taggingWait.GetComponentInChildren<Text>(true).text = "Please wait...";
+            u.taggingWait = Panel("TaggingWait", canvas, false, "Please wait...");
         });
         Btn("SubmitProfile", profileBox, () => ui.ProfileSubmit(fields));
         string[] tags = { "History", "Food", "Art", "Sports", "Nature", "Shopping" };
